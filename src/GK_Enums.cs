@@ -1,0 +1,71 @@
+/// <summary>
+/// GLOBAL is 1 and FRIENDS is 0. Keep these numbers if the entries are reordered.
+/// </summary>
+public enum GK_CollectionType
+{
+	GLOBAL = 1,
+	FRIENDS = 0
+}
+
+public enum GK_InviteRecipientResponse
+{
+	Accepted,
+	Declined,
+	Failed,
+	Incompatible,
+	UnableToConnect,
+	NoAnswer
+}
+
+public enum GK_MatchSendDataMode
+{
+	RELIABLE,
+	UNRELIABLE
+}
+
+public enum GK_MatchType
+{
+	TurnBased,
+	RealTime
+}
+
+public enum GK_PhotoSize
+{
+	GKPhotoSizeSmall,
+	GKPhotoSizeNormal
+}
+
+public enum GK_PlayerConnectionState
+{
+	Unknown,
+	Connected,
+	Disconnected
+}
+
+/// <summary>
+/// The numbers run opposite to declaration order, from TODAY = 0 to ALL_TIME = 2.
+/// </summary>
+public enum GK_TimeSpan
+{
+	ALL_TIME = 2,
+	WEEK = 1,
+	TODAY = 0
+}
+
+public enum GK_TurnBasedMatchStatus
+{
+	Unknown,
+	Open,
+	Ended,
+	Matching
+}
+
+public enum GK_TurnBasedParticipantStatus
+{
+	Unknown,
+	Invited,
+	Declined,
+	Matching,
+	Active,
+	Done
+}

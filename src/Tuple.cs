@@ -1,0 +1,86 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+[Serializable]
+public class Tuple<T1, T2>
+{
+    public T1 first;
+    public T2 second;
+    private static readonly IEqualityComparer<T1> Item1Comparer = EqualityComparer<T1>.Default;
+    private static readonly IEqualityComparer<T2> Item2Comparer = EqualityComparer<T2>.Default;
+
+    public Tuple(T1 first, T2 second)
+    {
+        this.first = first;
+        this.second = second;
+    }
+
+    /// <returns>
+    /// A string that represents the current object.
+    /// </returns>
+    /// <filterpriority>2</filterpriority>
+    public override string ToString()
+    {
+        return string.Format("<{0}, {1}>", (object)this.first, (object)this.second);
+    }
+
+
+    /// <returns>
+    /// A 32-bit signed integer that is the hash code for this instance.
+    /// </returns>
+    /// <filterpriority>2</filterpriority>
+    public override int GetHashCode()
+    {
+        int seed = 17;
+        // Combine as (17*23 + h1)*23 + h2, using 0 for null fields.
+        int hash = seed * 23 + (!object.Equals((object)this.first, (object)null) ? this.first.GetHashCode() : 0);
+        return hash * 23 + (!object.Equals((object)this.second, (object)null) ? this.second.GetHashCode() : 0);
+    }
+
+    /// <summary>
+    /// Determines whether the specified <see cref="T:System.Object"/> is equal to the current <see cref="T:System.Object"/>.
+    /// </summary>
+    /// <param name="obj">The <see cref="T:System.Object"/> to compare with the current <see cref="T:System.Object"/>. </param><filterpriority>2</filterpriority>
+    public override bool Equals(object obj)
+    {
+        Tuple<T1, T2> other = obj as Tuple<T1, T2>;
+        if (object.ReferenceEquals((object)other, (object)null))
+            return false;
+        if (Tuple<T1, T2>.Item1Comparer.Equals(this.first, other.first))
+            return Tuple<T1, T2>.Item2Comparer.Equals(this.second, other.second);
+        return false;
+    }
+
+    private static bool IsNull(object obj)
+    {
+        return object.ReferenceEquals(obj, (object)null);
+    }
+
+    public static bool operator ==(Tuple<T1, T2> a, Tuple<T1, T2> b)
+    {
+        if (IsNull(a) && !IsNull(b))
+        {
+            return false;
+        }
+        else if (!IsNull(a) && IsNull(b))
+        {
+            return false;
+        }
+        else if (IsNull(a) && IsNull(b))
+        {
+            return true;
+        }
+        else
+        {
+            // Unlike Equals, this calls first.Equals directly, so a null first or second throws
+            // here.
+            return a.first.Equals(b.first) && a.second.Equals(b.second);
+        }
+    }
+
+    public static bool operator !=(Tuple<T1, T2> a, Tuple<T1, T2> b)
+    {
+        return !(a == b);
+    }
+}
