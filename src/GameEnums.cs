@@ -78,6 +78,7 @@ public enum SpawnableObject
 	Coin = 10,
 	SplitWallsPower = 11,
 	PickUpLetter = 12,
+	LevelSplitter = 13,
 	Boulder = 15,
 	Background = 16,
 	StoneWall = 17,

@@ -172,13 +172,13 @@ public class GameManager : MonoBehaviour {
 			return;
 		}
 		if(b.Equals(Boost.Smash.ToString())) {
-			if(boostScript.currentBoost == Boost.NoType && ApplicationManager.GloryPoints >= 10) {
+			if(boostScript.currentBoost == Boost.None && ApplicationManager.GloryPoints >= 10) {
 				ApplicationManager.GloryPoints -= 10;
 				boostScript.StartSmash();
 				boostsUsed++;
 			}
 		} else if(b.Equals(Boost.BulletTime.ToString())) {
-			if(boostScript.currentBoost == Boost.NoType) {
+			if(boostScript.currentBoost == Boost.None) {
 				boostScript.StartBulletTime();
 			}
 		}

@@ -13,10 +13,6 @@ using UnityEngine.Advertisements;
  * - Then presents many methods as hooks to call in associated GUI elements.
  */
 
-interface Refreshable {
-    void Refresh();
-}
-
 
 public class IAPManager : MonoBehaviour, IStoreListener
 {

@@ -1,0 +1,35 @@
+// Stands in for the Unity engine's math types (UnityEngine.Plane); not the real library.
+using System.Globalization;
+
+namespace UnityEngine {
+
+	public struct Plane {
+		private Vector3 m_Normal;
+		private float m_Distance;
+
+		public Plane(Vector3 inNormal, Vector3 inPoint) {
+			m_Normal = inNormal.normalized;
+			m_Distance = -Vector3.Dot(m_Normal, inPoint);
+		}
+
+		public Vector3 normal { get { return m_Normal; } }
+		public float distance { get { return m_Distance; } }
+
+		// As Unity: false when the ray is parallel or the plane is behind its origin;
+		// enter is the distance along the ray (negative when behind, 0 when parallel).
+		public bool Raycast(Ray ray, out float enter) {
+			float vdot = Vector3.Dot(ray.direction, m_Normal);
+			float ndot = -Vector3.Dot(ray.origin, m_Normal) - m_Distance;
+			if (Mathf.Approximately(vdot, 0f)) {
+				enter = 0f;
+				return false;
+			}
+			enter = ndot / vdot;
+			return enter > 0f;
+		}
+
+		public override string ToString() {
+			return string.Format(CultureInfo.InvariantCulture, "(normal:({0:F1}, {1:F1}, {2:F1}), distance:{3:F1})", m_Normal.x, m_Normal.y, m_Normal.z, m_Distance);
+		}
+	}
+}
