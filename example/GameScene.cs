@@ -82,7 +82,9 @@ static class GameScene
 		boost.smashSettings.manica = Obj("Manica", hero.transform);
 		boost.smashSettings.manica.SetActive(false);
 		boost.bulletTimeSettings = new PlayerBoost.BulletTimeSettings { duration = 3, slowDownIntensity = 0.5f };
-		hero.GetComponent<PlayerBlood>().spikesWounds = new[] { Obj("Wound", hero.transform).transform };
+		hero.GetComponent<PlayerBlood>().spikesWounds = new[] {
+			Obj("Wound 1", hero.transform).transform, Obj("Wound 2", hero.transform).transform, Obj("Wound 3", hero.transform).transform
+		};
 		Assets.FillAll(hero);
 		hero.SetActive(false);
 
@@ -144,6 +146,14 @@ static class GameScene
 		GameObject swipeArea = Obj("Smash Swipe", canvas.transform, typeof(SwipeElementsEvents));
 		swipe = swipeArea.GetComponent<SwipeElementsEvents>();
 		swipe.AddEntry(EventTrigger.EventTriggerType.EndDrag, data => game.BoostSelect("Smash"));
+		Host.dragAreas[swipe] = new float[] { 0, 0, 1080, 300 };
+
+		// The canvas buttons, as their OnClick lists call the scripts.
+		GameManager gameManager = game;
+		Host.CanvasButton("pause", canvas, () => UIManager.instance.PauseGame());
+		Host.CanvasButton("boost", canvas, () => gameManager.BoostPauseMenuActivate());
+		Host.CanvasButton("smash", canvas, () => gameManager.BoostSelect("Smash"));
+		Host.CanvasButton("bullet time", canvas, () => gameManager.BoostSelect("BulletTime"));
 
 		GameCamera gameCamera = mainCamera.GetComponent<GameCamera>();
 		Assets.Fill(gameCamera, mainCamera.gameObject);
@@ -252,6 +262,8 @@ static class GameScene
 			panels.SetActive(false);
 			tutorial.tutorials[i] = new Tutorial.TutorialSettings { type = types[i], tutorialObject = panels, PPString = "TUTORIAL_" + types[i] };
 		}
+		Host.CanvasButton("next", () => Tutorial.IsShowingTutorial, tutorial.NextPanel);
+		Host.CanvasButton("don't show again", () => Tutorial.IsShowingTutorial, tutorial.HideAndDontShow);
 	}
 
 	// ----- Pools

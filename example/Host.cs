@@ -14,7 +14,16 @@ using UnityEngine.UI;
 public static class Host
 {
 	/// <summary>Canvas buttons of the scene by name: in Unity they are the canvas's OnClick lists.</summary>
-	public static readonly Dictionary<string, Action> canvasButtons = new Dictionary<string, Action>();
+	public static readonly Dictionary<string, KeyValuePair<Func<bool>, Action>> canvasButtons = new Dictionary<string, KeyValuePair<Func<bool>, Action>>();
+
+	/// <summary>Puts a canvas button on the object: it answers while the object is shown.</summary>
+	public static void CanvasButton(string name, GameObject on, Action action) {
+		CanvasButton(name, () => on != null && on.activeInHierarchy, action);
+	}
+
+	public static void CanvasButton(string name, Func<bool> shown, Action action) {
+		canvasButtons[name] = new KeyValuePair<Func<bool>, Action>(shown, action);
+	}
 
 	/// <summary>Drag areas of the canvas, as screen rectangles (x, y, width, height).</summary>
 	public static readonly Dictionary<EventTrigger, float[]> dragAreas = new Dictionary<EventTrigger, float[]>();
@@ -59,17 +68,18 @@ public static class Host
 		const int steps = 10;
 		EventTrigger trigger = dragAreas.Where(a => a.Key != null && a.Key.isActiveAndEnabled && Inside(a.Value, x1, y1))
 			.Select(a => a.Key).FirstOrDefault();
-		Input.PressMouse(new Vector3(x1, y1, 0), true);
+		// A drag that starts on a drag area belongs to the canvas: the scripts' touch handling does not see it.
 		if (trigger != null) trigger.OnBeginDrag(new PointerEventData(new Vector2(x1, y1)));
+		else Input.PressMouse(new Vector3(x1, y1, 0), true);
 		Engine.Step();
 		for (int i = 1; i <= steps; i++) {
 			var p = new Vector2(x1 + (x2 - x1) * i / steps, y1 + (y2 - y1) * i / steps);
-			Input.mousePosition = p;
 			if (trigger != null) trigger.OnDrag(new PointerEventData(p));
+			else Input.mousePosition = p;
 			Engine.Step();
 		}
-		Input.PressMouse(new Vector3(x2, y2, 0), false);
 		if (trigger != null) trigger.OnEndDrag(new PointerEventData(new Vector2(x2, y2)));
+		else Input.PressMouse(new Vector3(x2, y2, 0), false);
 		Engine.Step();
 	}
 
@@ -77,9 +87,9 @@ public static class Host
 
 	/// <summary>A canvas button by name, or else a UI button of the scene by name, tapped where it is.</summary>
 	public static bool Press(string name) {
-		Action action;
-		if (canvasButtons.TryGetValue(name, out action)) {
-			action();
+		KeyValuePair<Func<bool>, Action> button;
+		if (canvasButtons.TryGetValue(name, out button) && button.Key()) {
+			button.Value();
 			Engine.Step();
 			return true;
 		}
@@ -162,7 +172,7 @@ public static class Host
 			}
 		}
 		foreach (var b in VisibleButtons()) lines.Add("button " + b.Key.name + " at " + Px(b.Value) + (b.Key.Disabled ? " (disabled)" : ""));
-		foreach (string name in canvasButtons.Keys) lines.Add("canvas button " + name);
+		foreach (var b in canvasButtons.Where(b => b.Value.Key())) lines.Add("canvas button " + b.Key);
 		foreach (var area in dragAreas.Where(a => a.Key != null && a.Key.isActiveAndEnabled))
 			lines.Add("drag area " + area.Key.name + " from " + Px(new Vector3(area.Value[0], area.Value[1])) + " size " + Px(new Vector3(area.Value[2], area.Value[3])));
 		foreach (Text t in UnityEngine.Object.FindObjectsOfType<Text>().Where(t => !string.IsNullOrEmpty(t.text)))
