@@ -147,6 +147,10 @@ public class Tutorial:MonoBehaviour
             _currentPanel = 0;
             ShowPanels();
         }
+        else
+        {
+            currentTutorial = null;
+        }
         
     }
 
