@@ -339,12 +339,13 @@ namespace UnityEngine
 		public static void Step() {
 			frameCount++;
 			Time.Advance(FrameTime);
-			Physics2D.Step(Time.deltaTime);
+			// Start comes before the physics step, as in Unity, so no contact reaches a script before its Start.
 			foreach (Behaviour b in Running()) {
 				if (b.started) continue;
 				b.started = true;
 				Call(b, "Start");
 			}
+			Physics2D.Step(Time.deltaTime);
 			foreach (Behaviour b in Running()) if (b.started) Call(b, "Update");
 			RunCoroutines(false);
 			foreach (Behaviour b in Running()) if (b.started) Call(b, "LateUpdate");
