@@ -231,10 +231,33 @@ static class GameScene
 		GameObject shop = Obj("Shop Menu", panel.transform);
 		ui.shopMenu = new UIManager.ShopMenu { screen = shop, currentGP = Label("Shop Glory", shop.transform, 0, 4) };
 		Button<InGameShopClose>("Close Shop", shop.transform, 0, -4);
+		StoreManagerConnector connector = shop.AddComponent<StoreManagerConnector>();
+		connector.refreshDelegate = ui;
+		connector.touchHandler = uiCamera.GetComponent<ButtonTouchHandler>();
+		ShopTable table = shop.AddComponent<ShopTable>();
+		table.gloryPoints = ui.shopMenu.currentGP;
+		ShopItem[] items = { ShopItem.GloryPoints20, ShopItem.GloryPoints50, ShopItem.GloryPoints100, ShopItem.GloryPoints200, ShopItem.WatchAnAd, ShopItem.RemoveAds };
+		table.shopItems = new GameObject[items.Length];
+		for (int i = 0; i < items.Length; i++) {
+			table.shopItems[i] = Obj(items[i] + " Row", shop.transform);
+			var cell = (ShopCell)Button<ShopCell>(items[i].ToString(), table.shopItems[i].transform, 0, 2 - i % 3 * 1.5f);
+			cell.item = items[i];
+			cell.price = Label(items[i] + " Price", cell.transform, 1, 2 - i % 3 * 1.5f);
+		}
+		table.pageText = Label("Shop Page", shop.transform, 0, -2.5f);
+		table.prevPage = PageButton("Previous Page", shop.transform, -1.5f, UITableChangePageButton.Type.Prev, table);
+		table.nextPage = PageButton("Next Page", shop.transform, 1.5f, UITableChangePageButton.Type.Next, table);
 		shop.SetActive(false);
 
 		ui.gloryPointsIndicator = Obj("Glory Indicator", canvas.transform, typeof(Animator), typeof(GloryPointsUI)).GetComponent<GloryPointsUI>();
 		Assets.FillAll(ui.gloryPointsIndicator.gameObject);
+	}
+
+	static UITableChangePageButton PageButton(string name, Transform parent, float x, UITableChangePageButton.Type type, UITable table) {
+		var button = (UITableChangePageButton)Button<UITableChangePageButton>(name, parent, x, -2.5f);
+		button.type = type;
+		button.table = table;
+		return button;
 	}
 
 	static ContinuePlayerChoice Choice(string name, Transform parent, float x, float y, EndGameContinueChoice choice, UIManager ui) {
@@ -353,7 +376,8 @@ static class GameScene
 			s.GetComponent<Animation>().clip = "shoot";
 			s.GetComponent<Animation>().AddEvent("shoot", 0.3f, "Shoot");
 		}
-		for (int i = 0; i < 30; i++) Trigger(Piece("Coin", coins, "Coin"), 0.5f);
+		// A coin hangs over the tip of its pillar: the jump's arc lifts the hero through it on his takeoff.
+		for (int i = 0; i < 30; i++) Trigger(Piece("Coin", coins, "Coin"), 1.2f);
 		for (int i = 0; i < 3; i++) {
 			GameObject splitter = Piece("Wall Splitter", splitters, "Wall Splitter", typeof(SplitWallsAppearScript));
 			Trigger(splitter, 0.6f);

@@ -38,7 +38,10 @@ public static class Host
 		dragAreas.Clear();
 		UnityEngine.Random.InitState(seed);
 		if (prefsFile != null) PlayerPrefs.Load(prefsFile);
+		Engine.RegisterScene(0, MenuScene.Build);
+		Engine.RegisterScene(1, MenuScene.BuildGame);
 		Engine.RegisterScene(2, GameScene.BuildAlone);
+		StoreManager.Register();
 		nextStatus = 1;
 		Engine.BuildScene(scene);
 	}

@@ -34,7 +34,7 @@ public class ShopCell : UIButton {
         }
 
 		
-		if (item == ShopItem.Restore) {
+		if (item == ShopItem.Restore && Application.platform != RuntimePlatform.IPhonePlayer && Application.platform != RuntimePlatform.OSXPlayer) {
 			transform.parent.gameObject.SetActive(false);
 		}
 

@@ -14,6 +14,8 @@ static class World
 		GoogleAnalytics.Reset();
 		UnityEngine.Advertisements.Advertisement.Reset();
 		UnityEngine.Purchasing.UnityPurchasing.Reset();
+		// The store of an earlier launch is gone with it: each launch connects its own.
+		typeof(IAPManager).GetField("m_StoreController", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
 		Debug.output = line => { };
 	}
 

@@ -65,6 +65,7 @@ namespace UnityEngine
 			Time.Reset();
 			Input.Clear();
 			PlayerPrefs.DeleteAll();
+			Application.quitRequested = false;
 			frameCount = 0;
 		}
 
@@ -365,6 +366,8 @@ namespace UnityEngine
 				clipEvents.Remove(e);
 				if (!e.target.destroyed) e.target.SendMessage(e.function);
 			}
+			LoadPendingScenes();
+			// After the load, so that what a new scene's Awake destroys is gone before its Start.
 			foreach (Pending p in destroys.ToArray()) {
 				if (Time.time < p.due) continue;
 				destroys.Remove(p);
@@ -372,7 +375,6 @@ namespace UnityEngine
 			}
 			components.RemoveAll(c => c.destroyed);
 			gameObjects.RemoveAll(g => g.destroyed);
-			LoadPendingScenes();
 			Input.Clear();
 		}
 
