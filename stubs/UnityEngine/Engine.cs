@@ -312,7 +312,8 @@ namespace UnityEngine
 			object w = co.waitingFor;
 			if (w is WaitForEndOfFrame) return endOfFrame;
 			if (endOfFrame) return false;
-			if (w is WaitForSeconds) return Time.time >= co.resumeTime && frameCount >= co.resumeFrame;
+			// A thousandth of a second of slack: three frames of 1/60 s summed in floats may fall just short of 0.05 s.
+			if (w is WaitForSeconds) return Time.time >= co.resumeTime - 0.001f && frameCount >= co.resumeFrame;
 			if (w is Coroutine) return ((Coroutine)w).done;
 			if (w is AsyncOperation) return ((AsyncOperation)w).isDone;
 			return frameCount >= co.resumeFrame;
@@ -401,6 +402,7 @@ namespace UnityEngine
 			foreach (var pair in pendingAdditive.ToArray()) {
 				pendingAdditive.Remove(pair);
 				Build(pair.Key);
+				SceneManagement.SceneManager.loadedScene = pair.Key;
 				pair.Value.isDone = true;
 			}
 		}

@@ -1,0 +1,121 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>G4-G9: coins and the splitter, the closing walls, the deaths, the boosts, the glory letters and the zodiac pillar.</summary>
+public class ClimbTests
+{
+	static PlayerCollision Hero { get { return PlayerCollision.instance; } }
+
+	/// <summary>
+	/// A started run with every tutorial already dismissed, the hero on the starting pillar (left, row 2). The rows
+	/// from 3 up on the right take the given pillars, the rest are normal pillars, queued and counted as the spawner does.
+	/// </summary>
+	static void StartedRun(int seed, params SpawnableObject[] right) {
+		World.Start(2, seed);
+		LevelSpawner.instance.rightToSpawn.Clear();
+		for (int i = 0; i < 20; i++) {
+			LevelSpawner.instance.leftToSpawn.Enqueue(SpawnableObject.NormalPillar);
+			LevelSpawner.instance.rightToSpawn.Enqueue(i >= 3 && i - 3 < right.Length ? right[i - 3] : SpawnableObject.NormalPillar);
+			LevelSpawner.instance.numberOfSpawned[0] += 2;
+		}
+		foreach (Tutorial.Type t in Enum.GetValues(typeof(Tutorial.Type))) PlayerPrefs.SetInt("TUTORIAL_" + t, 1337);
+		Host.Wait(3);
+	}
+
+	static void Tap(Pillar p) {
+		Vector3 tip = p.GetComponent<Collider>().bounds.center;
+		if (!(p is MiddlePillar)) tip.x = Mathf.Sign(tip.x) * (Mathf.Abs(tip.x) - 0.3f);
+		Vector3 pixel = Camera.main.WorldToScreenPoint(tip);
+		Host.Tap(pixel.x, pixel.y);
+	}
+
+	static void Jump(Pillar p) {
+		Tap(p);
+		Engine.Step();
+		for (int i = 0; i < 120 && Hero.isMoving; i++) Engine.Step();
+		Host.Wait(0.1f);
+	}
+
+	/// <summary>The lowest pillar of the kind on the other wall above the hero's, or above the given height; for Pillar, a cracked one too (left before it falls).</summary>
+	static Pillar Across<T>(float above = float.NaN) where T : Pillar {
+		Transform wall = Hero.currentPillar.transform.parent == LevelSpawner.instance.leftWall ? LevelSpawner.instance.rightWall : LevelSpawner.instance.leftWall;
+		if (float.IsNaN(above)) above = Hero.currentPillar.transform.position.y;
+		return UnityEngine.Object.FindObjectsOfType<T>().Where(p => p.transform.parent == wall && (p.GetType() == typeof(T) || p is CrackedPillar && typeof(T) == typeof(Pillar)) && p.transform.position.y > above)
+			.OrderBy(p => p.transform.position.y).FirstOrDefault();
+	}
+
+	[Fact]
+	public void CoinsCountDownToASplitterThatSpreadsTheWalls() {
+		int total = AchievementManager.TotalCoinsCollected;
+		StartedRun(1);
+		for (int i = 0; i < 10 && AchievementManager.TotalCoinsCollected == total; i++) Jump(Across<Pillar>());
+		// A coin over a pillar is taken on the takeoff from it; six open the splitter.
+		int taken = AchievementManager.TotalCoinsCollected - total;
+		Assert.InRange(taken, 1, 3);
+		Assert.Equal((6 - taken).ToString(), GameManager.instance.coinText.text);
+
+		// At zero the splitter comes, but only once the hero has landed.
+		for (int i = 0; i < 20 && UnityEngine.Object.FindObjectsOfType<SplitWallsAppearScript>().Length == 0; i++) {
+			Tap(Across<Pillar>());
+			for (int f = 0; f < 120 && (f < 2 || Hero.isMoving); f++) {
+				Engine.Step();
+				Assert.True(!Hero.isMoving || UnityEngine.Object.FindObjectsOfType<SplitWallsAppearScript>().Length == 0);
+			}
+			Host.Wait(0.1f);
+		}
+		Transform splitter = UnityEngine.Object.FindObjectsOfType<SplitWallsAppearScript>().Single().transform;
+		Pillar under = UnityEngine.Object.FindObjectsOfType<Pillar>().Single(p => p.transform.parent == splitter.parent && Mathf.Abs(p.transform.position.y + LevelSpawner.PILLAR_HEIGHT / 2 - splitter.position.y) < 0.01f);
+		Assert.NotEqual(Hero.currentPillar, under);
+
+		if (under.transform.parent == Hero.currentPillar.transform.parent) Jump(Across<Pillar>(under.transform.position.y - 4));
+		Jump(under);
+		float spread = WallMover.instance.currentSpread;
+		Jump(Across<Pillar>());
+		Assert.False(WallMover.instance.isShrinking);
+		Assert.True(WallMover.instance.currentSpread > spread);
+		Host.Wait(5);
+		Assert.True(WallMover.instance.isShrinking);
+	}
+
+	[Fact]
+	public void ClosingWallsShakeThenRetractTheMiddlePillarsAndCrushTheHero() {
+		StartedRun(1);
+		MiddlePillar middle = null;
+		for (int i = 0; i < 20 && (middle = UnityEngine.Object.FindObjectsOfType<MiddlePillar>().FirstOrDefault(m => m.transform.position.y > Hero.transform.position.y && m.transform.position.y < Hero.transform.position.y + 6)) == null; i++)
+			Jump(Across<Pillar>());
+		Jump(middle);
+		Assert.Equal(middle, Hero.currentPillar);
+
+		// Where the walls are some 6 s after they start closing, past any splitter's time.
+		WallMover.instance.currentSpread = 1.83f;
+		WallMover.instance.isShrinking = true;
+		Host.Wait(0.5f);
+		Assert.Equal(1.78f, WallMover.instance.currentSpread, 2);
+		Animator anim = middle.GetComponent<Animator>();
+		Assert.True((bool)anim.GetParameter("Shake"));
+		Assert.False((bool)anim.GetParameter("Retracted"));
+		Host.Wait(1);
+		Assert.True((bool)anim.GetParameter("Retracted"));
+		Assert.Equal(DeathType.Fall, GameManager.instance.LastDeathCause);
+
+		StartedRun(1);
+		WallMover.instance.currentSpread = 0.95f;
+		Host.Wait(2.5f);
+		Assert.Equal(DeathType.WallSquash, GameManager.instance.LastDeathCause);
+		Assert.True(WallMover.instance.currentSpread <= 0);
+	}
+
+	[Fact]
+	public void LandingOnSpikesEndsTheRunAndShowsGameOverHalfASecondLater() {
+		StartedRun(1, SpawnableObject.TrapPillar);
+		Tap(Across<TrapPillar>());
+		for (int i = 0; i < 120 && !GameManager.instance.IsGameOver; i++) Engine.Step();
+		Assert.Equal(DeathType.Spikes, GameManager.instance.LastDeathCause);
+		Host.Wait(0.4f);
+		Assert.False(GameManager.instance.didShowGameOver);
+		Host.Wait(0.2f);
+		Assert.True(GameManager.instance.didShowGameOver);
+	}
+}
