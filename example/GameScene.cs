@@ -341,11 +341,11 @@ static class GameScene
 			mp.collider2D = m.GetComponent<BoxCollider2D>();
 			mp.pillarMeshFilter = Obj("Mesh", Obj("Holder", m.transform).transform, typeof(MeshFilter)).GetComponent<MeshFilter>();
 		}
-		for (int i = 0; i < 10; i++) {
+		for (int i = 0; i < 16; i++) {
 			GameObject t = WallPillar("Trap Pillar", trap, typeof(Animation), typeof(TrapPillar));
 			t.GetComponent<TrapPillar>().spikes = Obj("Spikes", t.transform, typeof(MeshRenderer)).GetComponent<MeshRenderer>();
 		}
-		for (int i = 0; i < 8; i++) {
+		for (int i = 0; i < 16; i++) {
 			GameObject s = WallPillar("Saw Pillar", saw, typeof(Animation), typeof(MultiRowSawPillar));
 			GameObject blade = Piece("Blade", s.transform, "Blade", typeof(BoxCollider2D), typeof(MeshRenderer));
 			blade.transform.localPosition = new Vector3(1.2f, 0, 0);
@@ -377,7 +377,7 @@ static class GameScene
 			s.GetComponent<Animation>().AddEvent("shoot", 0.3f, "Shoot");
 		}
 		// A coin hangs over the tip of its pillar: the jump's arc lifts the hero through it on his takeoff.
-		for (int i = 0; i < 30; i++) Trigger(Piece("Coin", coins, "Coin"), 1.2f);
+		for (int i = 0; i < 40; i++) Trigger(Piece("Coin", coins, "Coin"), 1.2f);
 		for (int i = 0; i < 3; i++) {
 			GameObject splitter = Piece("Wall Splitter", splitters, "Wall Splitter", typeof(SplitWallsAppearScript));
 			Trigger(splitter, 0.6f);
