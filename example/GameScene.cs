@@ -152,11 +152,21 @@ static class GameScene
 		GameManager gameManager = game;
 		Host.CanvasButton("pause", canvas, () => UIManager.instance.PauseGame());
 		Host.CanvasButton("boost", canvas, () => gameManager.BoostPauseMenuActivate());
-		Host.CanvasButton("smash", canvas, () => gameManager.BoostSelect("Smash"));
-		Host.CanvasButton("bullet time", canvas, () => gameManager.BoostSelect("BulletTime"));
+		Host.CanvasButton("smash", canvas, () => SelectBoost(gameManager, "Smash"));
+		Host.CanvasButton("bullet time", canvas, () => SelectBoost(gameManager, "BulletTime"));
 
 		GameCamera gameCamera = mainCamera.GetComponent<GameCamera>();
 		Assets.Fill(gameCamera, mainCamera.gameObject);
+	}
+
+	/// <summary>A boost button; in the boost menu it also closes the menu and lets the game go on.</summary>
+	static void SelectBoost(GameManager gameManager, string boost) {
+		Animator ui = gameManager.ingameUIAnimator;
+		if (true.Equals(ui.GetParameter("Boost Menu"))) {
+			ui.SetBool("Boost Menu", false);
+			gameManager.ResumeGame();
+		}
+		gameManager.BoostSelect(boost);
 	}
 
 	static BackgroundSpawner background;
@@ -199,7 +209,9 @@ static class GameScene
 			gloryPointsImage = Obj("Glory Image", canvas.transform, typeof(Image)).GetComponent<Image>(),
 			heightImage = Obj("Height Image", canvas.transform, typeof(Image)).GetComponent<Image>()
 		};
-		GameObject panel = Obj("Menu Panel", root.transform, typeof(Animator));
+		GameObject panel = Obj("Menu Panel", root.transform, typeof(Animator), typeof(PanelSlide));
+		panel.GetComponent<Animator>().AddEvent("show", true, 0, "Shown");
+		panel.GetComponent<Animator>().AddEvent("show", false, 0.5f, "Hidden");
 		ui.menuPanel = panel.GetComponent<Animator>();
 
 		GameObject pause = Obj("Pause Menu", panel.transform);
@@ -356,13 +368,19 @@ static class GameScene
 			sp.sawCollider = bladeBox;
 			sp.sawRenderer = blade.GetComponent<MeshRenderer>();
 		}
+		// The twelve signs, in the order the pillars cycle through them.
+		Mesh[] signs = new Mesh[12];
+		for (int i = 0; i < signs.Length; i++) signs[i] = new Mesh { name = "Sign " + i };
 		for (int i = 0; i < 4; i++) {
 			GameObject z = WallPillar("Zodiac Pillar", zodiac, typeof(Animator), typeof(ZodiacPillar));
 			z.GetComponent<ZodiacPillar>().pillarSign = Obj("Sign", z.transform, typeof(MeshFilter)).GetComponent<MeshFilter>();
+			z.GetComponent<ZodiacPillar>().zodiacMeshes = signs;
 		}
 		for (int i = 0; i < 30; i++) {
 			GameObject arrow = Piece("Arrow", projectiles, "Projectile", typeof(Rigidbody2D), typeof(BoxCollider2D), typeof(Projectile));
+			// A light arrow: the pillar's push sends it across the walls well within its one second.
 			arrow.GetComponent<Rigidbody2D>().gravityScale = 0;
+			arrow.GetComponent<Rigidbody2D>().mass = 0.1f;
 			arrow.GetComponent<BoxCollider2D>().size = new Vector2(0.5f, 0.1f);
 			arrow.GetComponent<Projectile>().inactiveParent = projectiles;
 		}
@@ -390,8 +408,9 @@ static class GameScene
 		}
 		for (int i = 0; i < 30; i++) Piece("Pillar Mark", marks, "Untagged");
 
+		// The letter hangs half a row over its pillar, as a coin does: the hero's takeoff from there lifts him through it.
 		GameObject letter = Piece("Glory Letter", root, "Glory Letter", typeof(PickUpLetter));
-		Trigger(letter, 0.6f);
+		Trigger(letter, 1.2f);
 		Obj("Letter Mesh", letter.transform, typeof(MeshFilter));
 		letter.GetComponent<PickUpLetter>().UILetterIndicator = Obj("Letter Indicator", letter.transform.parent, typeof(Animator)).GetComponent<Animator>();
 		spawner.pickUpLetter = letter.transform;

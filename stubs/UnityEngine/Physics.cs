@@ -104,14 +104,15 @@ namespace UnityEngine
 		public Vector2 velocity { get; set; }
 		public bool isKinematic { get; set; }
 		public float gravityScale = 1f;
+		public float mass = 1f;
 		public float angularVelocity;
 		Vector2 force;
 
 		public void AddForce(Vector2 force) { AddForce(force, ForceMode2D.Force); }
 
 		public void AddForce(Vector2 force, ForceMode2D mode) {
-			if (mode == ForceMode2D.Impulse) velocity = velocity + force;
-			else this.force = this.force + force;
+			if (mode == ForceMode2D.Impulse) velocity = velocity + force * (1 / mass);
+			else this.force = this.force + force * (1 / mass);
 		}
 
 		public void AddTorque(float torque, ForceMode2D mode) {
