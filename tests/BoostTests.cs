@@ -2,45 +2,12 @@ using System;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Climb;
 
 /// <summary>G7: the smash (swipe or button) and bullet time.</summary>
 public class BoostTests
 {
-	static PlayerCollision Hero { get { return PlayerCollision.instance; } }
 	static PlayerBoost Boosts { get { return Hero.GetComponent<PlayerBoost>(); } }
-
-	/// <summary>A started run with the tutorials dismissed, the hero on the starting pillar (left, row 2); rows from 3 up on the right take the given pillars.</summary>
-	static void StartedRun(int seed, params SpawnableObject[] right) {
-		World.Start(2, seed);
-		LevelSpawner.instance.rightToSpawn.Clear();
-		for (int i = 0; i < 20; i++) {
-			LevelSpawner.instance.leftToSpawn.Enqueue(SpawnableObject.NormalPillar);
-			LevelSpawner.instance.rightToSpawn.Enqueue(i >= 3 && i - 3 < right.Length ? right[i - 3] : SpawnableObject.NormalPillar);
-			LevelSpawner.instance.numberOfSpawned[0] += 2;
-		}
-		foreach (Tutorial.Type t in Enum.GetValues(typeof(Tutorial.Type))) PlayerPrefs.SetInt("TUTORIAL_" + t, 1337);
-		Host.Wait(3);
-	}
-
-	static void Tap(Pillar p) {
-		Vector3 tip = p.GetComponent<Collider>().bounds.center;
-		tip.x = Mathf.Sign(tip.x) * (Mathf.Abs(tip.x) - 0.3f);
-		Vector3 pixel = Camera.main.WorldToScreenPoint(tip);
-		Host.Tap(pixel.x, pixel.y);
-	}
-
-	static void Jump(Pillar p) {
-		Tap(p);
-		Engine.Step();
-		for (int i = 0; i < 120 && Hero.isMoving; i++) Engine.Step();
-		Host.Wait(0.1f);
-	}
-
-	static T Across<T>() where T : Pillar {
-		Transform wall = Hero.currentPillar.transform.parent == LevelSpawner.instance.leftWall ? LevelSpawner.instance.rightWall : LevelSpawner.instance.leftWall;
-		return UnityEngine.Object.FindObjectsOfType<T>().Where(p => p.transform.parent == wall && p.transform.position.y > Hero.currentPillar.transform.position.y)
-			.OrderBy(p => p.transform.position.y).FirstOrDefault();
-	}
 
 	[Fact]
 	public void SmashSwipeCostsTenGloryAndTriplesTheJumpSpeedUntilItsTimeIsUpThenBulletTimeSlowsTime() {

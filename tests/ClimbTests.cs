@@ -2,50 +2,11 @@ using System;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Climb;
 
 /// <summary>G4-G9: coins and the splitter, the closing walls, the deaths, the boosts, the glory letters and the zodiac pillar.</summary>
 public class ClimbTests
 {
-	static PlayerCollision Hero { get { return PlayerCollision.instance; } }
-
-	/// <summary>
-	/// A started run with every tutorial already dismissed, the hero on the starting pillar (left, row 2). The rows
-	/// from 3 up on the right take the given pillars, the rest are normal pillars, queued and counted as the spawner does.
-	/// </summary>
-	static void StartedRun(int seed, params SpawnableObject[] right) {
-		World.Start(2, seed);
-		LevelSpawner.instance.rightToSpawn.Clear();
-		for (int i = 0; i < 20; i++) {
-			LevelSpawner.instance.leftToSpawn.Enqueue(SpawnableObject.NormalPillar);
-			LevelSpawner.instance.rightToSpawn.Enqueue(i >= 3 && i - 3 < right.Length ? right[i - 3] : SpawnableObject.NormalPillar);
-			LevelSpawner.instance.numberOfSpawned[0] += 2;
-		}
-		foreach (Tutorial.Type t in Enum.GetValues(typeof(Tutorial.Type))) PlayerPrefs.SetInt("TUTORIAL_" + t, 1337);
-		Host.Wait(3);
-	}
-
-	static void Tap(Pillar p) {
-		Vector3 tip = p.GetComponent<Collider>().bounds.center;
-		if (!(p is MiddlePillar)) tip.x = Mathf.Sign(tip.x) * (Mathf.Abs(tip.x) - 0.3f);
-		Vector3 pixel = Camera.main.WorldToScreenPoint(tip);
-		Host.Tap(pixel.x, pixel.y);
-	}
-
-	static void Jump(Pillar p) {
-		Tap(p);
-		Engine.Step();
-		for (int i = 0; i < 120 && Hero.isMoving; i++) Engine.Step();
-		Host.Wait(0.1f);
-	}
-
-	/// <summary>The lowest pillar of the kind on the other wall above the hero's, or above the given height; for Pillar, a cracked one too (left before it falls).</summary>
-	static Pillar Across<T>(float above = float.NaN) where T : Pillar {
-		Transform wall = Hero.currentPillar.transform.parent == LevelSpawner.instance.leftWall ? LevelSpawner.instance.rightWall : LevelSpawner.instance.leftWall;
-		if (float.IsNaN(above)) above = Hero.currentPillar.transform.position.y;
-		return UnityEngine.Object.FindObjectsOfType<T>().Where(p => p.transform.parent == wall && (p.GetType() == typeof(T) || p is CrackedPillar && typeof(T) == typeof(Pillar)) && p.transform.position.y > above)
-			.OrderBy(p => p.transform.position.y).FirstOrDefault();
-	}
-
 	[Fact]
 	public void CoinsCountDownToASplitterThatSpreadsTheWalls() {
 		int total = AchievementManager.TotalCoinsCollected;

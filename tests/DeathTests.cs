@@ -2,48 +2,11 @@ using System;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Climb;
 
 /// <summary>G6: the saw blade, the arrow, the boulder and the cracked pillar, and the death achievements across runs.</summary>
 public class DeathTests
 {
-	static PlayerCollision Hero { get { return PlayerCollision.instance; } }
-
-	/// <summary>
-	/// The next rows of a fresh scene: from the starting pillar's row (left, row 2) up, the walls take the given pillars,
-	/// the rest are normal pillars, queued and counted as the spawner does. Every tutorial already dismissed.
-	/// </summary>
-	static void Queue(SpawnableObject[] left, params SpawnableObject[] right) {
-		LevelSpawner.instance.leftToSpawn.Clear();
-		LevelSpawner.instance.rightToSpawn.Clear();
-		for (int i = 0; i < 20; i++) {
-			LevelSpawner.instance.leftToSpawn.Enqueue(i >= 2 && i - 2 < left.Length ? left[i - 2] : SpawnableObject.NormalPillar);
-			LevelSpawner.instance.rightToSpawn.Enqueue(i >= 2 && i - 2 < right.Length ? right[i - 2] : SpawnableObject.NormalPillar);
-			LevelSpawner.instance.numberOfSpawned[0] += 2;
-		}
-		foreach (Tutorial.Type t in Enum.GetValues(typeof(Tutorial.Type))) PlayerPrefs.SetInt("TUTORIAL_" + t, 1337);
-	}
-
-	static readonly SpawnableObject[] None = new SpawnableObject[0];
-
-	static void Tap(Pillar p) {
-		Vector3 tip = p.GetComponent<Collider>().bounds.center;
-		tip.x = Mathf.Sign(tip.x) * (Mathf.Abs(tip.x) - 0.3f);
-		Vector3 pixel = Camera.main.WorldToScreenPoint(tip);
-		Host.Tap(pixel.x, pixel.y);
-	}
-
-	static void Jump(Pillar p) {
-		Tap(p);
-		for (int i = 0; i < 120 && (i < 2 || Hero.isMoving); i++) Engine.Step();
-	}
-
-	/// <summary>The lowest pillar of the kind on the other wall from the given row (2 is the starting pillar's) up.</summary>
-	static T Across<T>(int row = 2) where T : Pillar {
-		Transform wall = Hero.currentPillar.transform.parent == LevelSpawner.instance.leftWall ? LevelSpawner.instance.rightWall : LevelSpawner.instance.leftWall;
-		return UnityEngine.Object.FindObjectsOfType<T>().Where(p => p.transform.parent == wall && p.GetType() == typeof(T) && p.transform.position.y > LevelSpawner.PILLAR_HEIGHT * (row - 2))
-			.OrderBy(p => p.transform.position.y).First();
-	}
-
 	/// <summary>The height the game has counted, set where it keeps it: boulders come from 100 up.</summary>
 	static void Climbed100() {
 		typeof(GameManager).GetField("_height", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(GameManager.instance, 105);
@@ -57,9 +20,9 @@ public class DeathTests
 	[Fact]
 	public void SawBladeOnTheWayPinsTheHeroAndGameOverWaitsTwoSeconds() {
 		World.Start(2, 1);
-		Queue(None, SpawnableObject.NormalPillar, SpawnableObject.NormalPillar, SpawnableObject.MultiPillarSaw, SpawnableObject.NormalPillar);
+		Queue(2, None, SpawnableObject.NormalPillar, SpawnableObject.NormalPillar, SpawnableObject.MultiPillarSaw, SpawnableObject.NormalPillar);
 		Host.Wait(3);
-		MultiRowSawPillar saw = Across<MultiRowSawPillar>();
+		MultiRowSawPillar saw = Across<MultiRowSawPillar>(0, true);
 		Tap(saw);
 		Assert.True(Until(() => GameManager.instance.IsGameOver, 2));
 		Assert.Equal(DeathType.Saw, GameManager.instance.LastDeathCause);
@@ -75,9 +38,9 @@ public class DeathTests
 	[Fact]
 	public void CrackedPillarFallsApartUnderTheHero() {
 		World.Start(2, 1);
-		Queue(None);
+		Queue(2, None);
 		Host.Wait(3);
-		CrackedPillar cracked = Across<CrackedPillar>(3);
+		CrackedPillar cracked = Across<CrackedPillar>(LevelSpawner.PILLAR_HEIGHT, true);
 		Jump(cracked);
 		Assert.Equal(cracked, Hero.currentPillar);
 		Assert.False(cracked.GetComponent<Collider>().enabled);
@@ -95,7 +58,7 @@ public class DeathTests
 		// A seed whose six runs start on sound pillars (a cracked starting pillar drops the hero first).
 		World.Start(2, 2);
 		for (int run = 1; run <= 6; run++) {
-			Queue(None, SpawnableObject.ShootingPillar);
+			Queue(2, None, SpawnableObject.ShootingPillar);
 			Assert.True(Until(() => GameManager.instance.IsGameOver, 3));
 			Assert.Equal(DeathType.Arrow, GameManager.instance.LastDeathCause);
 			Assert.Equal(Hero.anim.transform, Hero.GetComponentInChildren<Projectile>().transform.parent);
@@ -111,14 +74,14 @@ public class DeathTests
 	public void BoulderFallsAfterItsWarningOntoTheHero() {
 		World.Start(2, 1);
 		Climbed100();
-		Queue(None);
+		Queue(2, None);
 		RectTransform warning = LevelSpawner.instance.boulderSettings.warningMessage;
 		Assert.True(Until(() => warning.gameObject.activeSelf, 7));
 		Boulder boulder = UnityEngine.Object.FindObjectsOfType<Boulder>().Single();
 		Assert.Equal(Mathf.Sign(warning.anchoredPosition.x), Mathf.Sign(boulder.transform.position.x));
 		Assert.True(boulder.transform.position.y > Hero.transform.position.y + 15);
 		// Under it, on the side the warning shows.
-		if (Mathf.Sign(Hero.transform.position.x) != Mathf.Sign(warning.anchoredPosition.x)) Jump(Across<Pillar>(3));
+		if (Mathf.Sign(Hero.transform.position.x) != Mathf.Sign(warning.anchoredPosition.x)) Jump(Across<Pillar>(LevelSpawner.PILLAR_HEIGHT, true));
 		Assert.True(Until(() => GameManager.instance.IsGameOver, 3));
 		Assert.Equal(DeathType.Boulder, GameManager.instance.LastDeathCause);
 		Assert.False(warning.gameObject.activeSelf);
@@ -128,13 +91,13 @@ public class DeathTests
 	public void BoulderOntoAHeroDeadOnSpikesIsACombo() {
 		World.Start(2, 1);
 		Climbed100();
-		Queue(new[] { SpawnableObject.NormalPillar, SpawnableObject.TrapPillar }, SpawnableObject.TrapPillar);
+		Queue(2, new[] { SpawnableObject.NormalPillar, SpawnableObject.TrapPillar }, SpawnableObject.TrapPillar);
 		RectTransform warning = LevelSpawner.instance.boulderSettings.warningMessage;
 		Assert.True(Until(() => warning.gameObject.activeSelf, 7));
 		// Onto the spikes under the boulder just before it comes down: across, or across and back.
-		if (warning.anchoredPosition.x < 0) Jump(Across<Pillar>(3));
+		if (warning.anchoredPosition.x < 0) Jump(Across<Pillar>(LevelSpawner.PILLAR_HEIGHT, true));
 		Transform boulder = UnityEngine.Object.FindObjectsOfType<Boulder>().Single().transform;
-		TrapPillar trap = Across<TrapPillar>();
+		TrapPillar trap = Across<TrapPillar>(0, true);
 		Assert.True(Until(() => boulder.position.y < trap.transform.position.y + 8, 2));
 		Tap(trap);
 		Assert.True(Until(() => GameManager.instance.IsGameOver, 1));

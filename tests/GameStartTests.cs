@@ -5,12 +5,6 @@ using Xunit;
 /// <summary>G1-G3: starting a run, climbing by tapping, and the level built around the climb.</summary>
 public class GameStartTests
 {
-	static Vector3 PixelOf(Pillar p) {
-		Vector3 tip = p.GetComponent<Collider>().bounds.center;
-		tip.x = Mathf.Sign(tip.x) * (Mathf.Abs(tip.x) - 0.3f);
-		return Camera.main.WorldToScreenPoint(tip);
-	}
-
 	static Pillar[] WallPillars() {
 		return Object.FindObjectsOfType<Pillar>().Where(p => p.transform.parent == LevelSpawner.instance.leftWall ||
 			p.transform.parent == LevelSpawner.instance.rightWall).ToArray();
@@ -64,13 +58,11 @@ public class GameStartTests
 
 		// A pillar on his own side is no target.
 		Pillar own = WallPillars().First(p => p.transform.parent == LevelSpawner.instance.leftWall && p.transform.position.y > from.transform.position.y);
-		Vector3 ownPixel = PixelOf(own);
-		Host.Tap(ownPixel.x, ownPixel.y);
+		Climb.Tap(own);
 		Host.Wait(1);
 		Assert.Equal(from, hero.currentPillar);
 
-		Vector3 pixel = PixelOf(across);
-		Host.Tap(pixel.x, pixel.y);
+		Climb.Tap(across);
 		Host.Wait(0.1f);
 		Assert.True(hero.isMoving);
 		Host.Wait(1.5f);
@@ -78,8 +70,7 @@ public class GameStartTests
 		Assert.Equal(across, hero.currentPillar);
 
 		Pillar next = PlainAbove(LevelSpawner.instance.leftWall, across.transform.position.y);
-		pixel = PixelOf(next);
-		Host.Tap(pixel.x, pixel.y);
+		Climb.Tap(next);
 		Host.Wait(1.5f);
 		Assert.Equal(next, hero.currentPillar);
 		// Heights count from a base of 5: the third row up, at 7.17, reads 2.
@@ -87,8 +78,7 @@ public class GameStartTests
 
 		// While paused a tap does nothing.
 		UIManager.instance.PauseGame();
-		pixel = PixelOf(across);
-		Host.Tap(pixel.x, pixel.y);
+		Climb.Tap(across);
 		Host.Wait(0.1f);
 		Assert.False(hero.isMoving);
 	}
