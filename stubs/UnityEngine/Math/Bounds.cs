@@ -1,6 +1,5 @@
 // Stands in for the Unity engine's math types (UnityEngine.Bounds); not the real library.
 using System;
-using System.Globalization;
 
 namespace UnityEngine {
 
@@ -39,20 +38,6 @@ namespace UnityEngine {
 			m_Center = lo + m_Extents;
 		}
 
-		public bool Contains(Vector3 point) {
-			Vector3 lo = min, hi = max;
-			return point.x >= lo.x && point.x <= hi.x
-				&& point.y >= lo.y && point.y <= hi.y
-				&& point.z >= lo.z && point.z <= hi.z;
-		}
-
-		public bool Intersects(Bounds bounds) {
-			Vector3 lo = min, hi = max, oLo = bounds.min, oHi = bounds.max;
-			return lo.x <= oHi.x && hi.x >= oLo.x
-				&& lo.y <= oHi.y && hi.y >= oLo.y
-				&& lo.z <= oHi.z && hi.z >= oLo.z;
-		}
-
 		// Slab test; distance is 0 when the ray starts inside the box.
 		public bool IntersectRay(Ray ray, out float distance) {
 			distance = 0f;
@@ -77,10 +62,6 @@ namespace UnityEngine {
 			if (t1 > tMin) tMin = t1;
 			if (t2 < tMax) tMax = t2;
 			return tMin <= tMax;
-		}
-
-		public override string ToString() {
-			return string.Format(CultureInfo.InvariantCulture, "Center: {0}, Extents: {1}", m_Center, m_Extents);
 		}
 	}
 }

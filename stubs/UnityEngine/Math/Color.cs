@@ -1,10 +1,8 @@
 // Stands in for the Unity engine's math types (UnityEngine.Color); not the real library.
-using System;
-using System.Globalization;
 
 namespace UnityEngine {
 
-	public struct Color : IEquatable<Color> {
+	public struct Color {
 		public float r;
 		public float g;
 		public float b;
@@ -22,23 +20,5 @@ namespace UnityEngine {
 
 		public static Color red { get { return new Color(1f, 0f, 0f, 1f); } }
 		public static Color green { get { return new Color(0f, 1f, 0f, 1f); } }
-		public static Color white { get { return new Color(1f, 1f, 1f, 1f); } }
-		public static Color black { get { return new Color(0f, 0f, 0f, 1f); } }
-
-		public bool Equals(Color other) {
-			return r.Equals(other.r) && g.Equals(other.g) && b.Equals(other.b) && a.Equals(other.a);
-		}
-
-		public override bool Equals(object other) {
-			return other is Color && Equals((Color)other);
-		}
-
-		public override int GetHashCode() {
-			return r.GetHashCode() ^ (g.GetHashCode() << 2) ^ (b.GetHashCode() >> 2) ^ (a.GetHashCode() >> 1);
-		}
-
-		public override string ToString() {
-			return string.Format(CultureInfo.InvariantCulture, "RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a);
-		}
 	}
 }

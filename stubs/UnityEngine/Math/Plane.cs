@@ -1,5 +1,4 @@
 // Stands in for the Unity engine's math types (UnityEngine.Plane); not the real library.
-using System.Globalization;
 
 namespace UnityEngine {
 
@@ -26,10 +25,6 @@ namespace UnityEngine {
 			}
 			enter = ndot / vdot;
 			return enter > 0f;
-		}
-
-		public override string ToString() {
-			return string.Format(CultureInfo.InvariantCulture, "(normal:({0:F1}, {1:F1}, {2:F1}), distance:{3:F1})", m_Normal.x, m_Normal.y, m_Normal.z, m_Distance);
 		}
 	}
 }

@@ -1,5 +1,4 @@
 // Stands in for the Unity engine's math types (UnityEngine.Ray); not the real library.
-using System.Globalization;
 
 namespace UnityEngine {
 
@@ -24,10 +23,6 @@ namespace UnityEngine {
 
 		public Vector3 GetPoint(float distance) {
 			return m_Origin + m_Direction * distance;
-		}
-
-		public override string ToString() {
-			return string.Format(CultureInfo.InvariantCulture, "Origin: {0}, Dir: {1}", m_Origin, m_Direction);
 		}
 	}
 }
