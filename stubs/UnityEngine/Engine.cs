@@ -124,8 +124,6 @@ namespace UnityEngine
 			return found;
 		}
 
-		internal static bool Has(Component c, string name) { return FindMethod(c.GetType(), name) != null; }
-
 		internal static void Call(Component c, string name, params object[] args) {
 			if (c.destroyed) return;
 			MethodInfo m = FindMethod(c.GetType(), name);
@@ -377,12 +375,6 @@ namespace UnityEngine
 			components.RemoveAll(c => c.destroyed);
 			gameObjects.RemoveAll(g => g.destroyed);
 			Input.Clear();
-		}
-
-		/// <summary>Runs frames for the given seconds of simulated time.</summary>
-		public static void Run(float seconds) {
-			int frames = Mathf.RoundToInt(seconds / FrameTime);
-			for (int i = 0; i < frames && !Application.quitRequested; i++) Step();
 		}
 
 		static void LoadPendingScenes() {
