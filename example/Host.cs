@@ -126,9 +126,20 @@ public static class Host
 
 	// ----- What is on screen
 
-	static Camera Screen3D(Camera cam, Vector3 world, out Vector3 pixel) {
+	static bool Visible(Camera cam, Vector3 pixel) {
+		return pixel.z > 0 && pixel.x >= 0 && pixel.x <= cam.pixelWidth && pixel.y >= 0 && pixel.y <= cam.pixelHeight;
+	}
+
+	static bool OnScreen(Camera cam, Vector3 world, out Vector3 pixel) {
 		pixel = cam.WorldToScreenPoint(world);
-		return pixel.z > 0 && pixel.x >= 0 && pixel.x <= cam.pixelWidth && pixel.y >= 0 && pixel.y <= cam.pixelHeight ? cam : null;
+		return Visible(cam, pixel);
+	}
+
+	/// <summary>Where a tap meets the pillar: the middle of a middle pillar, or just inside a wall pillar's tip.</summary>
+	public static Vector3 PillarPixel(Pillar p) {
+		Vector3 world = p.GetComponent<Collider>().bounds.center;
+		if (!(p is MiddlePillar)) world.x = Mathf.Sign(world.x) * (Mathf.Abs(world.x) - 0.3f);
+		return Camera.main.WorldToScreenPoint(world);
 	}
 
 	/// <summary>The UI buttons that a tap reaches, with their screen pixel.</summary>
@@ -139,7 +150,7 @@ public static class Host
 			foreach (UIButton b in UnityEngine.Object.FindObjectsOfType<UIButton>()) {
 				Collider c = b.GetComponent<Collider>();
 				Vector3 pixel;
-				if (c == null || !c.enabled || Screen3D(cam, c.bounds.center, out pixel) == null) continue;
+				if (c == null || !c.enabled || !OnScreen(cam, c.bounds.center, out pixel)) continue;
 				RaycastHit hit;
 				if (Physics.Raycast(cam.ScreenPointToRay(pixel), out hit, 200, 1 << 5) && hit.collider == c)
 					yield return new KeyValuePair<UIButton, Vector3>(b, pixel);
@@ -154,11 +165,8 @@ public static class Host
 		Camera cam = Camera.main;
 		if (cam != null) {
 			foreach (Pillar p in UnityEngine.Object.FindObjectsOfType<Pillar>()) {
-				Collider c = p.GetComponent<Collider>();
-				Vector3 world = c != null ? c.bounds.center : p.transform.position;
-				if (c != null && !(p is MiddlePillar)) world.x = Mathf.Sign(world.x) * (Mathf.Abs(world.x) - 0.3f);
-				Vector3 pixel;
-				if (Screen3D(cam, world, out pixel) == null) continue;
+				Vector3 pixel = PillarPixel(p);
+				if (!Visible(cam, pixel)) continue;
 				string side = p is MiddlePillar ? "middle" : p.transform.position.x < 0 ? "left" : "right";
 				string here = PlayerCollision.instance != null && PlayerCollision.instance.currentPillar == p ? " (hero here)" : "";
 				lines.Add("pillar " + p.GetType().Name + " " + side + " y=" + p.transform.position.y.ToString("0.0", CultureInfo.InvariantCulture) + " at " + Px(pixel) + here);
@@ -166,12 +174,12 @@ public static class Host
 			foreach (string tag in new[] { "Coin", "Wall Splitter", "Glory Letter", "Boulder", "Blade", "Projectile" }) {
 				foreach (Collider2D c in UnityEngine.Object.FindObjectsOfType<Collider2D>().Where(c => c.CompareTag(tag))) {
 					Vector3 pixel;
-					if (Screen3D(cam, c.transform.position, out pixel) != null) lines.Add(tag.ToLowerInvariant() + " at " + Px(pixel));
+					if (OnScreen(cam, c.transform.position, out pixel)) lines.Add(tag.ToLowerInvariant() + " at " + Px(pixel));
 				}
 			}
 			if (PlayerCollision.instance != null) {
 				Vector3 pixel;
-				if (Screen3D(cam, PlayerCollision.instance.transform.position, out pixel) != null) lines.Add("hero at " + Px(pixel));
+				if (OnScreen(cam, PlayerCollision.instance.transform.position, out pixel)) lines.Add("hero at " + Px(pixel));
 			}
 		}
 		foreach (var b in VisibleButtons()) lines.Add("button " + b.Key.name + " at " + Px(b.Value) + (b.Key.Disabled ? " (disabled)" : ""));

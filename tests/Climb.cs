@@ -36,9 +36,7 @@ static class Climb
 	}
 
 	public static void Tap(Pillar p) {
-		Vector3 tip = p.GetComponent<Collider>().bounds.center;
-		if (!(p is MiddlePillar)) tip.x = Mathf.Sign(tip.x) * (Mathf.Abs(tip.x) - 0.3f);
-		Vector3 pixel = Camera.main.WorldToScreenPoint(tip);
+		Vector3 pixel = Host.PillarPixel(p);
 		Host.Tap(pixel.x, pixel.y);
 	}
 
