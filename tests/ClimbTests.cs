@@ -10,11 +10,11 @@ public class ClimbTests
 	[Fact]
 	public void CoinsCountDownToASplitterThatSpreadsTheWalls() {
 		int total = AchievementManager.TotalCoinsCollected;
-		StartedRun(1);
+		StartedRun(5);
 		for (int i = 0; i < 10 && AchievementManager.TotalCoinsCollected == total; i++) Jump(Across<Pillar>());
-		// A coin over a pillar is taken on the takeoff from it; six open the splitter.
+		// The coins over the pillars are taken on the way up, the starting flight too; six open the splitter.
 		int taken = AchievementManager.TotalCoinsCollected - total;
-		Assert.InRange(taken, 1, 3);
+		Assert.InRange(taken, 1, 5);
 		Assert.Equal((6 - taken).ToString(), GameManager.instance.coinText.text);
 
 		// At zero the splitter comes, but only once the hero has landed.

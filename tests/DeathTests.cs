@@ -56,7 +56,7 @@ public class DeathTests
 	[Fact]
 	public void ArrowsAcrossKillTheHeroAndTheSixthArrowDeathInARowIsTheStreak() {
 		// A seed whose six runs start on sound pillars (a cracked starting pillar drops the hero first).
-		World.Start(2, 2);
+		World.Start(2, 5);
 		for (int run = 1; run <= 6; run++) {
 			Queue(2, None, SpawnableObject.ShootingPillar);
 			Assert.True(Until(() => GameManager.instance.IsGameOver, 3));

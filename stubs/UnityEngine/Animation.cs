@@ -38,8 +38,12 @@ namespace UnityEngine
 			}
 		}
 
+		// Only a trigger or a change of value plays a clip; a parameter never set holds false.
 		void Set(int id, object value, bool trigger) {
+			object old;
+			bool changed = trigger || !value.Equals(parameters.TryGetValue(id, out old) ? old : false);
 			parameters[id] = value;
+			if (!changed) return;
 			foreach (var e in events) {
 				if (e.Key.Key == id && (trigger ? e.Key.Value == null : value.Equals(e.Key.Value)))
 					Engine.AddClipEvent(gameObject, e.Value.Key, e.Value.Value);

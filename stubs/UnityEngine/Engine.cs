@@ -340,10 +340,12 @@ namespace UnityEngine
 			frameCount++;
 			Time.Advance(FrameTime);
 			// Start comes before the physics step, as in Unity, so no contact reaches a script before its Start.
-			foreach (Behaviour b in Running()) {
-				if (b.started) continue;
-				b.started = true;
-				Call(b, "Start");
+			Behaviour[] unstarted;
+			while ((unstarted = Running().Where(b => !b.started).ToArray()).Length > 0) {
+				foreach (Behaviour b in unstarted) {
+					b.started = true;
+					Call(b, "Start");
+				}
 			}
 			Physics2D.Step(Time.deltaTime);
 			foreach (Behaviour b in Running()) if (b.started) Call(b, "Update");
