@@ -10,7 +10,9 @@ using UnityEngine.UI;
 /// </summary>
 static class GameScene
 {
-	public const float PillarTip = 0.4f, PillarBack = -1.5f;
+	// A wall pillar's box reaches from its tip past the screen's edge at every spread, as its collider
+	// does in Unity, where the spawner's rays at the screen's edges find it.
+	public const float PillarTip = 0.4f, PillarBack = -3.5f;
 
 	/// <summary>The objects a run is made of, for the host's listing and the tests.</summary>
 	public static GameManager game;
@@ -142,9 +144,11 @@ static class GameScene
 		Assets.FillAll(rank);
 		Obj("Screen Blood", null, typeof(Animator), typeof(ScreenBlood));
 
-		// The smash swipe: a drag over the boost strip, whose end asks for the smash.
+		// The smash swipe: a drag over the boost strip, whose taking over keeps its touch from the hero and whose end asks for the smash.
 		GameObject swipeArea = Obj("Smash Swipe", canvas.transform, typeof(SwipeElementsEvents));
 		swipe = swipeArea.GetComponent<SwipeElementsEvents>();
+		PlayerController controller = hero.GetComponent<PlayerController>();
+		swipe.AddEntry(EventTrigger.EventTriggerType.BeginDrag, data => controller.IgnoreNextTouch());
 		swipe.AddEntry(EventTrigger.EventTriggerType.EndDrag, data => game.BoostSelect("Smash"));
 		Host.dragAreas[swipe] = new float[] { 0, 0, 1080, 300 };
 

@@ -57,32 +57,35 @@ public static class Host
 		}
 	}
 
+	/// <summary>One finger's touch in the coming frame, as the phone reports it.</summary>
+	static void Touch(TouchPhase phase, float x, float y) {
+		Input.AddTouch(new Touch { fingerId = 0, phase = phase, position = new Vector2(x, y) });
+	}
+
 	/// <summary>A touch down, then up a frame later, at a screen pixel.</summary>
 	public static void Tap(float x, float y) {
-		var position = new Vector3(x, y, 0);
-		Input.PressMouse(position, true);
+		Touch(TouchPhase.Began, x, y);
 		Engine.Step();
-		Input.PressMouse(position, false);
+		Touch(TouchPhase.Ended, x, y);
 		Engine.Step();
 	}
 
-	/// <summary>Presses at the start, moves over a few frames and lets go at the end; drag areas under the pointer get the drag.</summary>
+	/// <summary>A touch that presses at the start, moves over a few frames and lets go at the end; a drag area under its start also gets the drag.</summary>
 	public static void Drag(float x1, float y1, float x2, float y2) {
 		const int steps = 10;
 		EventTrigger trigger = dragAreas.Where(a => a.Key != null && a.Key.isActiveAndEnabled && Inside(a.Value, x1, y1))
 			.Select(a => a.Key).FirstOrDefault();
-		// A drag that starts on a drag area belongs to the canvas: the scripts' touch handling does not see it.
+		Touch(TouchPhase.Began, x1, y1);
 		if (trigger != null) trigger.OnBeginDrag(new PointerEventData(new Vector2(x1, y1)));
-		else Input.PressMouse(new Vector3(x1, y1, 0), true);
 		Engine.Step();
 		for (int i = 1; i <= steps; i++) {
 			var p = new Vector2(x1 + (x2 - x1) * i / steps, y1 + (y2 - y1) * i / steps);
+			Touch(TouchPhase.Moved, p.x, p.y);
 			if (trigger != null) trigger.OnDrag(new PointerEventData(p));
-			else Input.mousePosition = p;
 			Engine.Step();
 		}
+		Touch(TouchPhase.Ended, x2, y2);
 		if (trigger != null) trigger.OnEndDrag(new PointerEventData(new Vector2(x2, y2)));
-		else Input.PressMouse(new Vector3(x2, y2, 0), false);
 		Engine.Step();
 	}
 
@@ -138,7 +141,8 @@ public static class Host
 	/// <summary>Where a tap meets the pillar: the middle of a middle pillar, or just inside a wall pillar's tip.</summary>
 	public static Vector3 PillarPixel(Pillar p) {
 		Vector3 world = p.GetComponent<Collider>().bounds.center;
-		if (!(p is MiddlePillar)) world.x = Mathf.Sign(world.x) * (Mathf.Abs(world.x) - 0.3f);
+		float x = p.transform.position.x;
+		if (!(p is MiddlePillar)) world.x = Mathf.Sign(x) * (Mathf.Abs(x) - GameScene.PillarTip + 0.3f);
 		return Camera.main.WorldToScreenPoint(world);
 	}
 

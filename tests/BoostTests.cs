@@ -24,10 +24,16 @@ public class BoostTests
 		// Under a fifteenth of the screen width the swipe is not taken over.
 		Host.Drag(100, 150, 160, 150);
 		Assert.Equal(Boost.None, Boosts.currentBoost);
-		Host.Drag(100, 150, 600, 150);
+		// A swipe let go over the pillar across is no tap on it.
+		Pillar from = Hero.currentPillar;
+		Vector3 across = Host.PillarPixel(Across<Pillar>());
+		Host.Drag(100, 150, across.x, across.y);
 		float end = Time.time + 3;
 		Assert.Equal(Boost.Smash, Boosts.currentBoost);
 		Assert.Equal(15, ApplicationManager.GloryPoints);
+		Engine.Step();
+		Assert.False(Hero.isMoving);
+		Assert.Equal(from, Hero.currentPillar);
 		Assert.Equal(30, Hero.jumpSpeed);
 		Host.Press("smash");
 		Assert.Equal(15, ApplicationManager.GloryPoints);

@@ -47,25 +47,19 @@ namespace UnityEngine
 	{
 		static readonly List<Touch> touchList = new List<Touch>();
 		static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
-		static bool mouseDown, mouseUp;
 
-		public static Vector3 mousePosition { get; set; }
+		// A phone's screen has no mouse: the host feeds touches, which the scripts read first.
+		public static Vector3 mousePosition { get { return Vector3.zero; } }
 		public static int touchCount { get { return touchList.Count; } }
 		public static Touch[] touches { get { return touchList.ToArray(); } }
 
 		public static Touch GetTouch(int index) { return touchList[index]; }
 
-		public static bool GetMouseButtonDown(int button) { return button == 0 && mouseDown; }
+		public static bool GetMouseButtonDown(int button) { return false; }
 
-		public static bool GetMouseButtonUp(int button) { return button == 0 && mouseUp; }
+		public static bool GetMouseButtonUp(int button) { return false; }
 
 		public static bool GetKeyDown(KeyCode key) { return keysDown.Contains(key); }
-
-		public static void PressMouse(Vector3 position, bool down) {
-			mousePosition = position;
-			if (down) mouseDown = true;
-			else mouseUp = true;
-		}
 
 		public static void AddTouch(Touch touch) { touchList.Add(touch); }
 
@@ -74,7 +68,6 @@ namespace UnityEngine
 		internal static void Clear() {
 			touchList.Clear();
 			keysDown.Clear();
-			mouseDown = mouseUp = false;
 		}
 	}
 
