@@ -155,22 +155,21 @@ static class GameScene
 		// The canvas buttons, as their OnClick lists call the scripts.
 		GameManager gameManager = game;
 		Host.CanvasButton("pause", canvas, () => UIManager.instance.PauseGame());
-		Host.CanvasButton("boost", canvas, () => gameManager.BoostPauseMenuActivate());
-		Host.CanvasButton("smash", canvas, () => SelectBoost(gameManager, "Smash"));
-		Host.CanvasButton("bullet time", canvas, () => SelectBoost(gameManager, "BulletTime"));
+		GameObject boostButton = Obj("Boost Button", canvas.transform, typeof(Animator), typeof(BoostButton));
+		Host.CanvasButton("boost", boostButton, () => gameManager.BoostPauseMenuActivate());
+		// The boost menu is the panel that the in-game UI animator shows while "Boost Menu" is set.
+		Animator ui = gameManager.ingameUIAnimator;
+		Func<bool> boostMenu = () => canvas.activeInHierarchy && true.Equals(ui.GetParameter("Boost Menu"));
+		Action<string> select = boost => {
+			ui.SetBool("Boost Menu", false);
+			gameManager.ResumeGame();
+			gameManager.BoostSelect(boost);
+		};
+		Host.CanvasButton("smash", boostMenu, () => select("Smash"));
+		Host.CanvasButton("bullet time", boostMenu, () => select("BulletTime"));
 
 		GameCamera gameCamera = mainCamera.GetComponent<GameCamera>();
 		Assets.Fill(gameCamera, mainCamera.gameObject);
-	}
-
-	/// <summary>A boost button; in the boost menu it also closes the menu and lets the game go on.</summary>
-	static void SelectBoost(GameManager gameManager, string boost) {
-		Animator ui = gameManager.ingameUIAnimator;
-		if (true.Equals(ui.GetParameter("Boost Menu"))) {
-			ui.SetBool("Boost Menu", false);
-			gameManager.ResumeGame();
-		}
-		gameManager.BoostSelect(boost);
 	}
 
 	static BackgroundSpawner background;

@@ -148,7 +148,7 @@ public static class Host
 
 	/// <summary>The UI buttons that a tap reaches, with their screen pixel.</summary>
 	public static IEnumerable<KeyValuePair<UIButton, Vector3>> VisibleButtons() {
-		foreach (ButtonTouchHandler handler in UnityEngine.Object.FindObjectsOfType<ButtonTouchHandler>()) {
+		foreach (ButtonTouchHandler handler in UnityEngine.Object.FindObjectsOfType<ButtonTouchHandler>().Where(h => h.enabled)) {
 			Camera cam = handler.uiCamera ?? Camera.main;
 			if (cam == null) continue;
 			foreach (UIButton b in UnityEngine.Object.FindObjectsOfType<UIButton>()) {
@@ -181,6 +181,8 @@ public static class Host
 					if (OnScreen(cam, c.transform.position, out pixel)) lines.Add(tag.ToLowerInvariant() + " at " + Px(pixel));
 				}
 			}
+			RectTransform warning = LevelSpawner.instance != null ? LevelSpawner.instance.boulderSettings.warningMessage : null;
+			if (warning != null && warning.gameObject.activeInHierarchy) lines.Add("boulder warning on the " + (warning.anchoredPosition.x < 0 ? "left" : "right"));
 			if (PlayerCollision.instance != null) {
 				Vector3 pixel;
 				if (OnScreen(cam, PlayerCollision.instance.transform.position, out pixel)) lines.Add("hero at " + Px(pixel));
@@ -188,6 +190,10 @@ public static class Host
 		}
 		foreach (var b in VisibleButtons()) lines.Add("button " + b.Key.name + " at " + Px(b.Value) + (b.Key.Disabled ? " (disabled)" : ""));
 		foreach (var b in canvasButtons.Where(b => b.Value.Key())) lines.Add("canvas button " + b.Key);
+		foreach (BoostButton b in UnityEngine.Object.FindObjectsOfType<BoostButton>()) {
+			Animator anim = b.GetComponent<Animator>();
+			lines.Add("boost button " + (true.Equals(anim.GetParameter("IsCharged")) ? "charged" : "not charged") + (true.Equals(anim.GetParameter("IsActive")) ? ", smash active" : ""));
+		}
 		foreach (var area in dragAreas.Where(a => a.Key != null && a.Key.isActiveAndEnabled))
 			lines.Add("drag area " + area.Key.name + " from " + Px(new Vector3(area.Value[0], area.Value[1])) + " size " + Px(new Vector3(area.Value[2], area.Value[3])));
 		foreach (Text t in UnityEngine.Object.FindObjectsOfType<Text>().Where(t => !string.IsNullOrEmpty(t.text)))

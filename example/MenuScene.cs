@@ -135,9 +135,9 @@ static class MenuScene
 		return button;
 	}
 
-	/// <summary>The page counter with its two page buttons, which hide with it when there is one page.</summary>
+	/// <summary>The page counter with its two page buttons, which hide with it when there is one page; it starts hidden until the table fills.</summary>
 	static void Pager(UITable table, string name, float y) {
-		table.pageText = Label(name + " Page", table.transform, 0, y, "");
+		table.pageText = Hidden(Label(name + " Page", table.transform, 0, y, "").gameObject).GetComponent<TextMesh>();
 		table.prevPage = Button<UITableChangePageButton>(name + " Prev", table.pageText.transform, -0.9f, y);
 		table.prevPage.type = UITableChangePageButton.Type.Prev;
 		table.prevPage.table = table;

@@ -9,6 +9,11 @@ public class BoostTests
 {
 	static PlayerBoost Boosts { get { return Hero.GetComponent<PlayerBoost>(); } }
 
+	/// <summary>A state the in-game boost button's animator shows.</summary>
+	static bool Button(string state) {
+		return true.Equals(UnityEngine.Object.FindObjectsOfType<BoostButton>().Single().GetComponent<Animator>().GetParameter(state));
+	}
+
 	[Fact]
 	public void SmashSwipeCostsTenGloryAndTriplesTheJumpSpeedUntilItsTimeIsUpThenBulletTimeSlowsTime() {
 		StartedRun(1);
@@ -19,6 +24,7 @@ public class BoostTests
 		Host.Drag(100, 150, 600, 150);
 		Assert.Equal(Boost.None, Boosts.currentBoost);
 		Assert.Equal(9, ApplicationManager.GloryPoints);
+		Assert.False(Button("IsCharged"));
 
 		ApplicationManager.GloryPoints = 25;
 		// Under a fifteenth of the screen width the swipe is not taken over.
@@ -34,7 +40,9 @@ public class BoostTests
 		Engine.Step();
 		Assert.False(Hero.isMoving);
 		Assert.Equal(from, Hero.currentPillar);
+		Assert.True(Button("IsCharged") && Button("IsActive"));
 		Assert.Equal(30, Hero.jumpSpeed);
+		Host.Press("boost");
 		Host.Press("smash");
 		Assert.Equal(15, ApplicationManager.GloryPoints);
 
@@ -48,7 +56,9 @@ public class BoostTests
 		Engine.Step();
 		Assert.Equal(Boost.None, Boosts.currentBoost);
 		Assert.Equal(10, Hero.jumpSpeed);
+		Assert.False(Button("IsActive"));
 
+		Host.Press("boost");
 		Host.Press("bullet time");
 		Assert.Equal(0.5f, Time.timeScale);
 		Host.Wait(0.9f);
@@ -61,6 +71,7 @@ public class BoostTests
 	public void UnderSmashSpikesRetractAndSawsAreSmashed() {
 		StartedRun(1, SpawnableObject.TrapPillar, SpawnableObject.NormalPillar, SpawnableObject.MultiPillarSaw);
 		ApplicationManager.GloryPoints = 10;
+		Host.Press("boost");
 		Host.Press("smash");
 		Assert.Equal(0, ApplicationManager.GloryPoints);
 		TrapPillar trap = Across<TrapPillar>();

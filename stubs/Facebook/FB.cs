@@ -31,7 +31,7 @@ namespace Facebook.Unity
 				onInitComplete();
 		}
 
-		public static void ActivateApp() { }
+		public static void ActivateApp() { Debug.Log("[Facebook] app activated"); }
 
 		public static void LogInWithPublishPermissions(IEnumerable<string> permissions, FacebookDelegate<ILoginResult> callback)
 		{
