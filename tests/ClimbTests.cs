@@ -41,6 +41,17 @@ public class ClimbTests
 	}
 
 	[Fact]
+	public void BetweenNarrowWallsTheSplitterStillFindsAPillarOnScreen() {
+		// The spawner's rays at the screen's edges reach the pillars of walls closed in to 1.2.
+		StartedRun(5);
+		WallMover.instance.currentSpread = 1.2f;
+		Host.Wait(2);
+		Assert.InRange(LevelSpawner.instance.rightWall.position.x, 1, 1.2f);
+		for (int i = LevelSpawner.instance.CoinsBeforeSpliter; i > 0; i--) GameManager.instance.CoinPickedUp();
+		Assert.Single(UnityEngine.Object.FindObjectsOfType<SplitWallsAppearScript>());
+	}
+
+	[Fact]
 	public void ClosingWallsShakeThenRetractTheMiddlePillarsAndCrushTheHero() {
 		StartedRun(1);
 		MiddlePillar middle = null;
