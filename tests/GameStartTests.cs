@@ -25,8 +25,12 @@ public class GameStartTests
 
 	[Fact]
 	public void StartingARunShowsTheHeroOpensTheWallsAndShowsTheTutorialOnce() {
-		World.Start(2);
+		// A seed whose starting flight meets a coin on its first frame.
+		World.Start(2, 2);
+		var errors = new System.Collections.Generic.List<string>();
+		Debug.output = line => { if (line.StartsWith("ERROR")) errors.Add(line); };
 		Host.Wait(3);
+		Assert.Empty(errors);
 		PlayerCollision hero = PlayerCollision.instance;
 		Assert.True(hero.gameObject.activeInHierarchy);
 		Assert.True(GameManager.instance.ingameUIAnimator.gameObject.activeInHierarchy);

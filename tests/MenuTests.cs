@@ -72,11 +72,12 @@ public class MenuTests
 		// The other menu buttons wait until the shop is closed.
 		Host.Press("High Scores");
 		Assert.Equal(MenuUIManager.ShopMenu, Ui.ShowingMenu);
+		// Closed, and at once another chosen: it opens once the shop has hidden.
 		Host.Press("Shop");
-		Host.Wait(1);
-		Assert.Equal(MenuUIManager.NoMenu, Ui.ShowingMenu);
-
 		Host.Press("Settings");
+		Host.Wait(1);
+		Assert.Equal(MenuUIManager.SettingsMenu, Ui.ShowingMenu);
+
 		Host.Press("Credits");
 		Assert.Equal(MenuUIManager.SettingsMenu, Ui.ShowingMenu);
 		Host.Wait(1);
