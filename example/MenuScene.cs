@@ -158,7 +158,7 @@ static class MenuScene
 			shop.shopItems[i] = Obj(names[i] + " Row", screen.transform);
 			Cell(names[i], shop.shopItems[i].transform, items[i], 0.6f, y);
 		}
-		// Restore sits beside remove-ads, in a row of its own that the cell hides where there is nothing to restore.
+		// Restore sits beside remove-ads, in a row of its own that the cell hides.
 		Cell("Restore", Obj("Restore Row", shop.shopItems[4].transform).transform, ShopItem.Restore, -0.6f, 0.4f);
 		Pager(shop, "Shop", -1.4f);
 		connector.refreshDelegate = shop;

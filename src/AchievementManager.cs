@@ -220,7 +220,7 @@ public static class AchievementManager {
 	}
 
 	/// <summary>
-	/// Reports progress toward the next unmet tier, e.g. 4200 coins gives 0.42 of the 10000 tier;
+	/// Reports progress toward the next unmet tier in percent, e.g. 4200 coins gives 42 of the 10000 tier;
 	/// once 100000 is reached no progress is sent.
 	/// </summary>
 	private static void ReportCoins() {
@@ -239,7 +239,7 @@ public static class AchievementManager {
 			}
 		}
 		if (_totalCoins < 100000)
-			Social.ReportProgress(achiev, progress, res => { });
+			Social.ReportProgress(achiev, progress * 100, res => { });
 	}
 	
 	/// <summary>

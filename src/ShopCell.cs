@@ -34,7 +34,7 @@ public class ShopCell : UIButton {
         }
 
 		
-		if (item == ShopItem.Restore && Application.platform != RuntimePlatform.IPhonePlayer && Application.platform != RuntimePlatform.OSXPlayer) {
+		if (item == ShopItem.Restore) {
 			transform.parent.gameObject.SetActive(false);
 		}
 

@@ -27,6 +27,15 @@ public class AchievementTests
 	}
 
 	[Fact]
+	public void CoinProgressIsReportedInPercentOfTheNextTier() {
+		World.Fresh();
+		AchievementManager.TotalCoinsCollected = 4200;
+		AchievementManager.ReportGame(50, 3);
+		Assert.True(World.Reported("ACHIEVEMENT_ID_TOTAL_COINS_1000"));
+		Assert.Equal(42, UnityEngine.Social.progressById["ACHIEVEMENT_ID_TOTAL_COINS_10000"], 6);
+	}
+
+	[Fact]
 	public void ComboDeathsReportEachTierReached() {
 		World.Fresh();
 		AchievementManager.ReportComboDeath(1);

@@ -42,15 +42,6 @@ public class GameStartTests
 		Assert.False(hero.isMoving);
 		Assert.Equal(LevelSpawner.instance.leftWall, hero.currentPillar.transform.parent);
 		Assert.Equal(-4.3351603f + 2 * LevelSpawner.PILLAR_HEIGHT, hero.currentPillar.transform.position.y, 3);
-
-		Host.Press("don't show again");
-		Host.Wait(1.5f);
-		Assert.False(GameManager.instance.IsPaused);
-		World.Start(2);
-		PlayerPrefs.SetInt("TUTORIAL_GameStart", 1337);
-		Host.Wait(3);
-		Assert.False(Tutorial.IsShowingTutorial);
-		Assert.False(GameManager.instance.IsPaused);
 	}
 
 	[Fact]

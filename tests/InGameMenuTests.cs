@@ -1,5 +1,6 @@
 using Facebook.Unity;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 public class InGameMenuTests
@@ -87,8 +88,21 @@ public class InGameMenuTests
 	}
 
 	[Fact]
-	public void EscapePausesAndFocusLostWhileResumingPausesAgain() {
+	public void FocusLostMidClimbOrWhileResumingAndEscapePause() {
 		StartRun();
+		// The next run: its start tutorial, put away in this one, stays hidden, and losing focus mid-climb pauses.
+		SceneManager.LoadScene(2);
+		Engine.Step();
+		Host.Wait(3);
+		for (int i = 0; i < 2; i++) Climb.Jump(Climb.Across<Pillar>(float.NaN, true));
+		Assert.True(GameManager.instance.Height > 0);
+		Host.Focus(false);
+		Assert.True(GameManager.instance.IsPaused);
+		Host.Focus(true);
+		Host.Press("Resume");
+		Host.Wait(1.1f);
+		Assert.False(GameManager.instance.IsPaused);
+
 		ApplicationManager.GloryPoints = 30;
 		Host.Key(KeyCode.Escape);
 		Assert.True(GameManager.instance.IsPaused);

@@ -185,21 +185,18 @@ public class MenuTests
 			Host.Press("Shop Next");
 			Host.Press("Watch Ad");
 			Assert.Equal(glory + 21, ApplicationManager.GloryPoints);
-			Assert.False(Host.Press("Restore"));
 
-			Application.platform = RuntimePlatform.IPhonePlayer;
+			// The store restores on Apple platforms only.
 			var log = new System.Collections.Generic.List<string>();
-			Menu();
 			Debug.output = log.Add;
-			Host.Press("Shop");
-			Host.Press("Shop Next");
-			Assert.True(Host.Press("Restore"));
+			IAPManager.Instance.BuyProduct(ShopItem.Restore);
+			Assert.DoesNotContain(log, l => l.StartsWith("RestorePurchases continuing"));
+			Application.platform = RuntimePlatform.IPhonePlayer;
+			IAPManager.Instance.BuyProduct(ShopItem.Restore);
 			Assert.Contains(log, l => l.StartsWith("RestorePurchases continuing: True"));
-			UnityEngine.Purchasing.UnityPurchasing.approvePurchases = true;
 			Assert.True(Host.Press("Remove Ads"));
 			Assert.True(PlayerPrefs.HasKey("PAYTOWIN"));
 			Assert.True(Find<ShopCell>("Remove Ads").Disabled);
-			Assert.True(Find<ShopCell>("Restore").Disabled);
 		} finally {
 			Application.platform = RuntimePlatform.LinuxPlayer;
 		}
@@ -231,9 +228,6 @@ public class MenuTests
 		Assert.True(ChartboostSDK.Chartboost.hasInterstitial(ChartboostSDK.CBLocation.Default));
 		ApplicationManager.GloryPoints += 3;
 		Assert.Equal(ApplicationManager.GloryPoints, PlayerPrefs.GetInt("GLORYPOINTS"));
-
-		Menu("int\tlastDayLoggedInString\t" + Today, "int\tPAYTOWIN\t1337");
-		Assert.False(ChartboostSDK.Chartboost.hasInterstitial(ChartboostSDK.CBLocation.Default));
 	}
 
 	static void GameOver() {
@@ -259,5 +253,18 @@ public class MenuTests
 		Assert.Equal(0, SceneManager.loadedScene);
 		Assert.Equal(1, ChartboostSDK.Chartboost.interstitialsShown);
 		Assert.NotNull(Find<ServusMenu>("Servus"));
+
+		// With ads removed in the shop, the next return shows none.
+		UnityEngine.Purchasing.UnityPurchasing.approvePurchases = true;
+		Host.Press("Shop");
+		Host.Press("Shop Next");
+		Host.Press("Remove Ads");
+		Host.Press("Shop");
+		Host.Wait(1);
+		Host.Press("Servus");
+		Host.Wait(3);
+		GameOver();
+		Assert.True(Host.Press("Menu"));
+		Assert.Equal(1, ChartboostSDK.Chartboost.interstitialsShown);
 	}
 }

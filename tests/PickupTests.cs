@@ -18,11 +18,16 @@ public class PickupTests
 		Jump(Across<Pillar>());
 	}
 
+	/// <summary>AchievementManager's private constant whose name ends so.</summary>
+	static string Constant(string ending) {
+		return (string)typeof(AchievementManager).GetFields(BindingFlags.NonPublic | BindingFlags.Static).Single(f => f.Name.EndsWith(ending)).GetValue(null);
+	}
+
 	[Fact]
 	public void LettersSpellTheWordAcrossRestartsAndPayGlory() {
 		World.Start(2);
 		PlayerPrefs.SetInt("CurrentLetterGlory", 5);
-		PlayerPrefs.SetInt("PP_IMPETUS_WORD_TIMES", 4);
+		PlayerPrefs.SetInt(Constant("_WORD_COLLECTED"), 4);
 		Run();
 		ApplicationManager.GloryPoints = 0;
 		TakeLetter();
@@ -36,7 +41,7 @@ public class PickupTests
 		TakeLetter();
 		Assert.Equal(5, ApplicationManager.GloryPoints);
 		Assert.Equal(0, PlayerPrefs.GetInt("CurrentLetterGlory"));
-		Assert.True(World.Reported("ACHIEVEMENT_ID_IMPETUS_WORD_COLLECTED_5"));
+		Assert.True(World.Reported(Constant("_WORD_COLLECTED_5")));
 	}
 
 	[Fact]
