@@ -58,7 +58,7 @@ public class InGameMenuTests
 		Host.Wait(0.5f);
 		Assert.True(ui.gameOverMenu.screen.activeSelf);
 		Assert.Equal("" + height, ui.gameOverMenu.distance.text);
-		Assert.Equal(height, PlayerPrefs.GetInt(Const.PlayerPrefs.HighScore));
+		Assert.Equal(height, PlayerPrefs.GetInt(Const.PlayerPrefs.HighScore, 0));
 		Assert.Equal(height, FB.scores[0].score);
 		Assert.Contains(GoogleAnalytics.Client.hits, h => h.action == "Game Finished" && h.label == "Continues Used" && h.value == 1);
 	}

@@ -92,10 +92,10 @@ public class MenuTests
 		int glory = ApplicationManager.GloryPoints;
 		Menu("int\tlastDayLoggedInString\t" + (Today - 1), "int\tcurrentDayPPString\t5");
 		Assert.Equal(MenuUIManager.Rewards, Ui.ShowingMenu);
-		Assert.Equal(6, PlayerPrefs.GetInt(RewardMenu.currentDayPPString));
+		Assert.Equal(6, PlayerPrefs.GetInt(RewardMenu.currentDayPPString, 0));
 		Assert.True(PlayerPrefs.HasKey("RUSHFORGLORYBOOSTEDTODAY"));
 		Host.Wait(2);
-		Assert.Equal(glory + 50, PlayerPrefs.GetInt("GLORYPOINTS"));
+		Assert.Equal(glory + 50, PlayerPrefs.GetInt("GLORYPOINTS", 0));
 		RewardMenu rewards = Ui.menus[MenuUIManager.Rewards].GetComponent<RewardMenu>();
 		Assert.True(rewards.dayRewards[6].activeSelf);
 		Host.Press("OK");
@@ -105,7 +105,7 @@ public class MenuTests
 		Assert.Equal(MenuUIManager.NoMenu, Ui.ShowingMenu);
 
 		Menu("int\tlastDayLoggedInString\t" + (Today - 2), "int\tcurrentDayPPString\t5");
-		Assert.Equal(0, PlayerPrefs.GetInt(RewardMenu.currentDayPPString));
+		Assert.Equal(0, PlayerPrefs.GetInt(RewardMenu.currentDayPPString, 0));
 		Assert.False(PlayerPrefs.HasKey("RUSHFORGLORYBOOSTEDTODAY"));
 		Menu("int\tlastDayLoggedInString\t" + Today, "int\tcurrentDayPPString\t5");
 		Assert.Equal(MenuUIManager.NoMenu, Ui.ShowingMenu);
@@ -227,7 +227,7 @@ public class MenuTests
 		Assert.Equal("Google Play Games", Social.platform);
 		Assert.True(ChartboostSDK.Chartboost.hasInterstitial(ChartboostSDK.CBLocation.Default));
 		ApplicationManager.GloryPoints += 3;
-		Assert.Equal(ApplicationManager.GloryPoints, PlayerPrefs.GetInt("GLORYPOINTS"));
+		Assert.Equal(ApplicationManager.GloryPoints, PlayerPrefs.GetInt("GLORYPOINTS", 0));
 	}
 
 	static void GameOver() {

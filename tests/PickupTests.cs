@@ -32,7 +32,7 @@ public class PickupTests
 		ApplicationManager.GloryPoints = 0;
 		TakeLetter();
 		Assert.Equal(1, ApplicationManager.GloryPoints);
-		Assert.Equal(6, PlayerPrefs.GetInt("CurrentLetterGlory"));
+		Assert.Equal(6, PlayerPrefs.GetInt("CurrentLetterGlory", 0));
 
 		// Replay: a new scene on the saved prefs; its letter shows the last one of the word, which completes it.
 		SceneManager.LoadScene(2);
@@ -40,7 +40,7 @@ public class PickupTests
 		Run();
 		TakeLetter();
 		Assert.Equal(5, ApplicationManager.GloryPoints);
-		Assert.Equal(0, PlayerPrefs.GetInt("CurrentLetterGlory"));
+		Assert.Equal(0, PlayerPrefs.GetInt("CurrentLetterGlory", 0));
 		Assert.True(World.Reported(Constant("_WORD_COLLECTED_5")));
 	}
 

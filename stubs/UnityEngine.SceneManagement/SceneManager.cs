@@ -1,7 +1,7 @@
 // Stand-in for Unity scene management (not the real library): loads the scenes that the host registered.
 namespace UnityEngine.SceneManagement
 {
-	public enum LoadSceneMode { Single, Additive }
+	public enum LoadSceneMode { Additive }
 
 	public static class SceneManager
 	{

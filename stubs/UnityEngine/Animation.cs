@@ -23,7 +23,6 @@ namespace UnityEngine
 	public class Animator : Behaviour
 	{
 		internal readonly Dictionary<int, object> parameters = new Dictionary<int, object>();
-		internal readonly Dictionary<int, float> layerWeights = new Dictionary<int, float>();
 		internal string state = "";
 		internal readonly List<StateMachineBehaviour> behaviours = new List<StateMachineBehaviour>();
 		// (parameter hash, value that fires it or null for a trigger) -> (function, delay)
@@ -58,7 +57,7 @@ namespace UnityEngine
 		public void SetTrigger(string name) { SetTrigger(StringToHash(name)); }
 		public void SetTrigger(int id) { Set(id, true, true); }
 		public void ResetTrigger(int id) { parameters[id] = false; }
-		public void SetLayerWeight(int layerIndex, float weight) { layerWeights[layerIndex] = weight; }
+		public void SetLayerWeight(int layerIndex, float weight) { }
 
 		/// <summary>Host-side: a parameter's value, or null when it was never set.</summary>
 		public object GetParameter(string name) {

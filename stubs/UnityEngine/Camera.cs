@@ -4,13 +4,13 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
+	public enum CameraClearFlags { Nothing }
 
 	public sealed class Camera : Behaviour
 	{
 		public const float nearClipPlane = 0.3f;
 		public float fieldOfView { get; set; } = 60f;
-		public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
+		public CameraClearFlags clearFlags { get; set; }
 
 		public static Camera main {
 			get {

@@ -91,7 +91,6 @@ namespace UnityEngine
 			else if (was && !activeInHierarchy) Engine.Deactivate(this);
 		}
 
-		public bool CompareTag(string tag) { return this.tag == tag; }
 
 		public T AddComponent<T>() where T : Component, new() { return (T)AddComponent(typeof(T)); }
 
@@ -159,7 +158,6 @@ namespace UnityEngine
 
 		public Transform transform { get { return _gameObject.transform; } }
 
-		public string tag { get { return _gameObject.tag; } set { _gameObject.tag = value; } }
 
 		public override string name { get { return _gameObject.name; } set { _gameObject.name = value; } }
 
@@ -173,7 +171,6 @@ namespace UnityEngine
 
 		public T[] GetComponentsInChildren<T>() { return _gameObject.GetComponentsInChildren<T>(); }
 
-		public T[] GetComponentsInChildren<T>(bool includeInactive) { return _gameObject.GetComponentsInChildren<T>(includeInactive); }
 
 		public T GetComponentInParent<T>() {
 			for (Transform t = transform; t != null; t = t.parent) {

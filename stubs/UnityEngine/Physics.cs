@@ -74,7 +74,7 @@ namespace UnityEngine
 		}
 	}
 
-	public enum ForceMode2D { Force, Impulse }
+	public enum ForceMode2D { Force }
 
 	public class Collider2D : Behaviour
 	{
@@ -111,12 +111,11 @@ namespace UnityEngine
 		public void AddForce(Vector2 force) { AddForce(force, ForceMode2D.Force); }
 
 		public void AddForce(Vector2 force, ForceMode2D mode) {
-			if (mode == ForceMode2D.Impulse) velocity = velocity + force * (1 / mass);
-			else this.force = this.force + force * (1 / mass);
+			this.force = this.force + force * (1 / mass);
 		}
 
 		public void AddTorque(float torque, ForceMode2D mode) {
-			angularVelocity += mode == ForceMode2D.Impulse ? torque : torque * Time.deltaTime;
+			angularVelocity += torque * Time.deltaTime;
 		}
 
 		internal void Move(float dt) {

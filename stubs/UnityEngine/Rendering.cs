@@ -74,10 +74,9 @@ namespace UnityEngine
 	public sealed class AudioSource : Behaviour
 	{
 		public float volume { get; set; } = 1f;
-		public bool isPlaying { get; private set; }
 
-		public void Play() { isPlaying = true; }
+		public void Play() { }
 
-		public void Stop() { isPlaying = false; }
+		public void Stop() { }
 	}
 }

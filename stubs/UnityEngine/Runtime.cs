@@ -31,7 +31,7 @@ namespace UnityEngine
 		static Time() { Reset(); }
 	}
 
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+	public enum TouchPhase { Began, Moved, Ended, Canceled }
 
 	public struct Touch
 	{
@@ -71,12 +71,12 @@ namespace UnityEngine
 		}
 	}
 
-	public enum RuntimePlatform { OSXPlayer, WindowsPlayer, IPhonePlayer, Android, LinuxPlayer }
+	public enum RuntimePlatform { OSXPlayer, IPhonePlayer, LinuxPlayer }
 
 	public static class Application
 	{
 		public static RuntimePlatform platform { get; set; } = RuntimePlatform.LinuxPlayer;
-		public static string persistentDataPath { get; set; } = Path.Combine(Path.GetTempPath(), "climber-data");
+		public static string persistentDataPath { get; } = Path.Combine(Path.GetTempPath(), "climber-data");
 		public static int targetFrameRate { get; set; }
 		public static bool quitRequested { get; internal set; }
 
@@ -85,8 +85,8 @@ namespace UnityEngine
 
 	public static class Screen
 	{
-		public static int width { get; set; } = 1080;
-		public static int height { get; set; } = 1920;
+		public static int width { get; } = 1080;
+		public static int height { get; } = 1920;
 	}
 
 	public static class Debug
@@ -114,8 +114,6 @@ namespace UnityEngine
 			object v;
 			return values.TryGetValue(key, out v) && v is int ? (int)v : defaultValue;
 		}
-
-		public static int GetInt(string key) { return GetInt(key, 0); }
 
 		public static float GetFloat(string key, float defaultValue) {
 			object v;

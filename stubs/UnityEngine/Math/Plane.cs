@@ -11,9 +11,6 @@ namespace UnityEngine {
 			m_Distance = -Vector3.Dot(m_Normal, inPoint);
 		}
 
-		public Vector3 normal { get { return m_Normal; } }
-		public float distance { get { return m_Distance; } }
-
 		// As Unity: false when the ray is parallel or the plane is behind its origin;
 		// enter is the distance along the ray (negative when behind, 0 when parallel).
 		public bool Raycast(Ray ray, out float enter) {
