@@ -14,10 +14,9 @@ static class GameScene
 	// does in Unity, where the spawner's rays at the screen's edges find it.
 	public const float PillarTip = 0.4f, PillarBack = -3.5f;
 
-	/// <summary>The objects a run is made of, for the host's listing and the tests.</summary>
-	public static GameManager game;
-	public static Camera uiCamera;
-	public static EventTrigger swipe;
+	/// <summary>The objects of the scene being built that its parts share.</summary>
+	static GameManager game;
+	static Camera uiCamera;
 
 	public static GameObject Obj(string name, Transform parent = null, params Type[] components) {
 		var go = new GameObject(name);
@@ -145,15 +144,14 @@ static class GameScene
 		Obj("Screen Blood", null, typeof(Animator), typeof(ScreenBlood));
 
 		// The smash swipe: a drag over the boost strip, whose taking over keeps its touch from the hero and whose end asks for the smash.
-		GameObject swipeArea = Obj("Smash Swipe", canvas.transform, typeof(SwipeElementsEvents));
-		swipe = swipeArea.GetComponent<SwipeElementsEvents>();
+		GameManager gameManager = game;
+		EventTrigger swipe = Obj("Smash Swipe", canvas.transform, typeof(SwipeElementsEvents)).GetComponent<SwipeElementsEvents>();
 		PlayerController controller = hero.GetComponent<PlayerController>();
 		swipe.AddEntry(EventTrigger.EventTriggerType.BeginDrag, data => controller.IgnoreNextTouch());
-		swipe.AddEntry(EventTrigger.EventTriggerType.EndDrag, data => game.BoostSelect("Smash"));
+		swipe.AddEntry(EventTrigger.EventTriggerType.EndDrag, data => gameManager.BoostSelect("Smash"));
 		Host.dragAreas[swipe] = new float[] { 0, 0, 1080, 300 };
 
 		// The canvas buttons, as their OnClick lists call the scripts.
-		GameManager gameManager = game;
 		Host.CanvasButton("pause", canvas, () => UIManager.instance.PauseGame());
 		GameObject boostButton = Obj("Boost Button", canvas.transform, typeof(Animator), typeof(BoostButton));
 		Host.CanvasButton("boost", boostButton, () => gameManager.BoostPauseMenuActivate());

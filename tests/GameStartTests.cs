@@ -10,11 +10,6 @@ public class GameStartTests
 			p.transform.parent == LevelSpawner.instance.rightWall).ToArray();
 	}
 
-	static Pillar PlainAbove(Transform wall, float y) {
-		return WallPillars().Where(p => p.transform.parent == wall && p.GetType() == typeof(Pillar) && p.transform.position.y > y)
-			.OrderBy(p => p.transform.position.y).First();
-	}
-
 	/// <summary>A started run past its game-start tutorial, the hero standing on the starting pillar.</summary>
 	static void StartedRun() {
 		// Seed 5 builds plain pillars on the rows just above the start.
@@ -49,7 +44,7 @@ public class GameStartTests
 		StartedRun();
 		PlayerCollision hero = PlayerCollision.instance;
 		Pillar from = hero.currentPillar;
-		Pillar across = PlainAbove(LevelSpawner.instance.rightWall, from.transform.position.y);
+		Pillar across = Climb.Across<Pillar>(float.NaN, true);
 
 		// A pillar on his own side is no target.
 		Pillar own = WallPillars().First(p => p.transform.parent == LevelSpawner.instance.leftWall && p.transform.position.y > from.transform.position.y);
@@ -64,7 +59,7 @@ public class GameStartTests
 		Assert.False(hero.isMoving);
 		Assert.Equal(across, hero.currentPillar);
 
-		Pillar next = PlainAbove(LevelSpawner.instance.leftWall, across.transform.position.y);
+		Pillar next = Climb.Across<Pillar>(float.NaN, true);
 		Climb.Tap(next);
 		Host.Wait(1.5f);
 		Assert.Equal(next, hero.currentPillar);

@@ -91,7 +91,6 @@ namespace UnityEngine
 			else if (was && !activeInHierarchy) Engine.Deactivate(this);
 		}
 
-
 		public T AddComponent<T>() where T : Component, new() { return (T)AddComponent(typeof(T)); }
 
 		public Component AddComponent(Type type) {
@@ -158,7 +157,6 @@ namespace UnityEngine
 
 		public Transform transform { get { return _gameObject.transform; } }
 
-
 		public override string name { get { return _gameObject.name; } set { _gameObject.name = value; } }
 
 		public bool CompareTag(string tag) { return _gameObject.tag == tag; }
@@ -170,7 +168,6 @@ namespace UnityEngine
 		public T GetComponentInChildren<T>() { return _gameObject.GetComponentInChildren<T>(); }
 
 		public T[] GetComponentsInChildren<T>() { return _gameObject.GetComponentsInChildren<T>(); }
-
 
 		public T GetComponentInParent<T>() {
 			for (Transform t = transform; t != null; t = t.parent) {
