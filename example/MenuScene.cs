@@ -53,7 +53,7 @@ static class MenuScene
 		GameObject cam = At(Obj("Main Camera", null, typeof(Camera), typeof(MenuCamera), typeof(GameCamera), typeof(ButtonTouchHandler)), 0, 0, -9);
 		cam.tag = "MainCamera";
 		menuCamera = cam.GetComponent<Camera>();
-		menuCamera.fieldOfView = 40.5f;
+		menuCamera.fieldOfView = 40;
 		// The hero's controller turns the game camera on once he is there.
 		cam.GetComponent<GameCamera>().enabled = false;
 		ButtonTouchHandler touch = cam.GetComponent<ButtonTouchHandler>();

@@ -115,15 +115,15 @@ public static class AchievementManager {
 	}
 
 	public static void ReportDeath(DeathType type) {
-		// The streak counter starts at 0 on a new death type, so five identical deaths in a row
-		// give timesInRow 4 and the fifth repeat reaches 5.
+		// The streak counter starts at 1 on a new death type, so five identical deaths in a row
+		// give timesInRow 5.
 		if (type.ToString() == PlayerPrefs.GetString(LAST_DEATH)) {
 			int timesInRow = PlayerPrefs.GetInt(LAST_DEATH_IN_A_ROW, 0);
 			PlayerPrefs.SetInt(LAST_DEATH_IN_A_ROW, ++timesInRow);
 			DeathsInRowAchievements(type, timesInRow);
 		} else {
 			PlayerPrefs.SetString(LAST_DEATH, type.ToString());
-			PlayerPrefs.SetInt(LAST_DEATH_IN_A_ROW, 0);
+			PlayerPrefs.SetInt(LAST_DEATH_IN_A_ROW, 1);
 		}
 	}
 

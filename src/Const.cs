@@ -48,30 +48,30 @@ public static class Const
     public struct Animator
     {
         /// <summary>
-        /// Filled with hashes by the static constructor; they are zero before Const is first
-        /// touched.
+        /// The hash names must match the Animator parameter names exactly, or the SetBool and
+        /// SetTrigger calls hit nothing.
         /// </summary>
-        public static int resetTrigger;
-        public static int show;
+        public static int resetTrigger = UnityEngine.Animator.StringToHash("restart");
+        public static int show = UnityEngine.Animator.StringToHash("show");
 
         public struct InGameUI
         {
-            public static int letterParam;
-            public static int buttonPressed;
-            public static int buttonDisabled;
+            public static int letterParam = UnityEngine.Animator.StringToHash("Current Letter");
+            public static int buttonPressed = UnityEngine.Animator.StringToHash("Pressed");
+            public static int buttonDisabled = UnityEngine.Animator.StringToHash("Disabled");
         }
 
         public struct MiddlePillar
         {
-            public static int shakeBool;
-            public static int retractedBool;
+            public static int shakeBool = UnityEngine.Animator.StringToHash("Shake");
+            public static int retractedBool = UnityEngine.Animator.StringToHash("Retracted");
         }
 
 
         public struct Servus
         {
-            public static int spikesDeath;
-            public static int jumpYSpeed;
+            public static int spikesDeath = UnityEngine.Animator.StringToHash("Spikes Death");
+            public static int jumpYSpeed = UnityEngine.Animator.StringToHash("Jump Speed Multi");
             /// <summary>
             /// An Animator layer index, not a hash.
             /// </summary>
@@ -80,9 +80,9 @@ public static class Const
 
         public struct ServusMenu
         {
-            public static int rattleChains;
-            public static int breakChains;
-            public static int flashChains;
+            public static int rattleChains = UnityEngine.Animator.StringToHash("Pull Chains");
+            public static int breakChains = UnityEngine.Animator.StringToHash("Break Chains");
+            public static int flashChains = UnityEngine.Animator.StringToHash("Flash");
         }
     }
 
@@ -93,24 +93,8 @@ public static class Const
 
     public static string StartingConsoleMessage;
 
-    /// <summary>
-    /// The hash names must match the Animator parameter names exactly, or the SetBool and
-    /// SetTrigger calls hit nothing.
-    /// </summary>
     static Const()
     {
         StartingConsoleMessage = "";
-        Animator.resetTrigger = UnityEngine.Animator.StringToHash("restart");
-        Animator.show = UnityEngine.Animator.StringToHash("show");
-        Animator.MiddlePillar.shakeBool = UnityEngine.Animator.StringToHash("Shake");
-        Animator.MiddlePillar.retractedBool = UnityEngine.Animator.StringToHash("Retracted");
-        Animator.InGameUI.letterParam = UnityEngine.Animator.StringToHash("Current Letter");
-        Animator.InGameUI.buttonPressed = UnityEngine.Animator.StringToHash("Pressed");
-        Animator.InGameUI.buttonDisabled = UnityEngine.Animator.StringToHash("Disabled");
-        Animator.Servus.spikesDeath = UnityEngine.Animator.StringToHash("Spikes Death");
-        Animator.Servus.jumpYSpeed = UnityEngine.Animator.StringToHash("Jump Speed Multi");
-        Animator.ServusMenu.rattleChains = UnityEngine.Animator.StringToHash("Pull Chains");
-        Animator.ServusMenu.breakChains = UnityEngine.Animator.StringToHash("Break Chains");
-        Animator.ServusMenu.flashChains = UnityEngine.Animator.StringToHash("Flash");
     }
 }

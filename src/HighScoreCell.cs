@@ -4,6 +4,7 @@ public class HighScoreCell : MonoBehaviour {
 	public TextMesh number, playerName, score, rank;
 	public GameObject goldenPlayer;
 	public MeshRenderer playerImage;
+	string pictureId;
 
 
 	public void SetUp(HighScoreTable.FBScore score, int number) {
@@ -14,6 +15,7 @@ public class HighScoreCell : MonoBehaviour {
 		this.number.text = number + ".";
 
 		string id = score.id;
+		pictureId = id;
 
 		if (id != null) {
 			goldenPlayer.SetActive(false);
@@ -39,8 +41,9 @@ public class HighScoreCell : MonoBehaviour {
 				playerImage.material = newMaterial;
 				playerImage.gameObject.SetActive(true);
 			} else {
-				// The callback can arrive after the cell is reused for another entry, and will
-				// then set that entry's picture.
+				// The callback can arrive after the cell is reused for another entry, which then
+				// keeps its own picture.
+				playerImage.gameObject.SetActive(false);
 				Facebook.Unity.FB.API ("/" + id + "/picture", Facebook.Unity.HttpMethod.GET, res => {   
 	        		if ( res.Error != null ) {
 	        			print (res.Error);
@@ -52,6 +55,8 @@ public class HighScoreCell : MonoBehaviour {
 						System.IO.BinaryWriter recorder = new System.IO.BinaryWriter(file_source);
 						recorder.Write(imageData);
 						file_source.Close();
+						if (pictureId != id)
+							return;
 
 						Material newMaterial = new Material(playerImage.material);
 						newMaterial.mainTexture = res.Texture;

@@ -248,7 +248,7 @@ public class LevelSpawner : MonoBehaviour {
 			// Letter chance grows with height and drops 200 units for each level splitter; at or
 			// below zero no letter can appear.
 			float _coinLimit = currentHeight - (numberOfSpawned[(int)SpawnableObject.LevelSplitter] + 1)*200;
-			if(p.CanSpawnPickupItems() && UnityEngine.Random.Range(0, 2000) < _coinLimit)
+			if(p.CanSpawnPickupItems() && UnityEngine.Random.Range(0, 2000) < _coinLimit && !pickUpLetter.gameObject.activeSelf)
 			{
 				SpawnPickUpItem(SpawnableObject.PickUpLetter, p);
 			}
@@ -276,7 +276,7 @@ public class LevelSpawner : MonoBehaviour {
 		{
 			
 		}
-		else if( numberOfSpawned[0]/10 > numberOfSpawned[(int)SpawnableObject.MiddlePillar]/numberOfMiddlePillarsPer10Pillars)
+		else if( numberOfSpawned[0]/10f > numberOfSpawned[(int)SpawnableObject.MiddlePillar]/numberOfMiddlePillarsPer10Pillars)
 		{
 			if(UnityEngine.Random.Range(0,100) > 75)
 				SpawnMiddlePillar();
@@ -464,9 +464,14 @@ public class LevelSpawner : MonoBehaviour {
 		shouldSpawnWallSplitter = false;
 		
 		Collection<Pillar> _activePillars = GetNormalPillarsInScreen(Camera.main);
+		// With no suitable pillar on screen the spawn stays pending until the next landing.
+		if(_activePillars.Count == 0)
+		{
+			shouldSpawnWallSplitter = true;
+			return;
+		}
 
 		Transform spawnedS = objectParents[(int)SpawnableObject.SplitWallsPower].GetChild(0);
-		// Throws if no suitable pillar is on screen, because the count is zero.
 		int position = UnityEngine.Random.Range(0,_activePillars.Count);
 
 		if(_activePillars[position].pickUpItem != null)

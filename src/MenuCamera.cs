@@ -38,7 +38,7 @@ public class MenuCamera:MonoBehaviour
                 // target is reached.
                 cam.fieldOfView++;
 
-                if (cam.fieldOfView > targetFow)
+                if (cam.fieldOfView >= targetFow)
                 {
                     cam.fieldOfView = targetFow;
                     Destroy(menuObjectToDestroy, 5);

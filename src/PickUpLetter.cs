@@ -112,7 +112,7 @@ public class PickUpLetter:MonoBehaviour
 
         // Skip hiding if another letter arrived during the wait, since that newer pickup handles
         // its own display.
-        if (CurrentLetterIndex != letterNumber) // So multiple letters isn't picked up
+        if (CurrentLetterIndex == letterNumber % word.Length) // So multiple letters isn't picked up
         {
             yield return new WaitForSeconds(2);
             UILetterIndicator.SetTrigger(Const.Animator.resetTrigger); // Hide UI animation

@@ -73,9 +73,7 @@ public class Tuple<T1, T2>
         }
         else
         {
-            // Unlike Equals, this calls first.Equals directly, so a null first or second throws
-            // here.
-            return a.first.Equals(b.first) && a.second.Equals(b.second);
+            return Item1Comparer.Equals(a.first, b.first) && Item2Comparer.Equals(a.second, b.second);
         }
     }
 

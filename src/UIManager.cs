@@ -289,9 +289,10 @@ public class UIManager:MonoBehaviour, Refreshable
             case ShowResult.Skipped:
                 EndGame();
                 break;
-            // A failed ad leaves the menu closed with neither continue nor game over.
+            // A failed ad reopens the continue menu, as when no ad is ready.
             case ShowResult.Failed:
                 Debug.LogError("The ad failed to be shown.");
+                ShowGameOver();
                 break;
         }
     }

@@ -11,16 +11,16 @@ public class AchievementTests
 	}
 
 	[Fact]
-	public void FiveRepeatsOfOneDeathGiveTheStreakAchievementOnce() {
+	public void FiveOfOneDeathInARowGiveTheStreakAchievement() {
 		World.Fresh();
-		for (int i = 0; i < 5; i++) AchievementManager.ReportDeath(DeathType.Spikes);
+		for (int i = 0; i < 4; i++) AchievementManager.ReportDeath(DeathType.Spikes);
 		Assert.False(World.Reported("ACHIEVEMENT_ID_5_SPIKES_IN_ROW"));
 		AchievementManager.ReportDeath(DeathType.Spikes);
 		Assert.True(World.Reported("ACHIEVEMENT_ID_5_SPIKES_IN_ROW"));
 
 		// Another kind of death starts the count again.
 		World.Fresh();
-		for (int i = 0; i < 5; i++) AchievementManager.ReportDeath(DeathType.Arrow);
+		for (int i = 0; i < 4; i++) AchievementManager.ReportDeath(DeathType.Arrow);
 		AchievementManager.ReportDeath(DeathType.Saw);
 		AchievementManager.ReportDeath(DeathType.Arrow);
 		Assert.False(World.Reported("ACHIEVEMENT_ID_5_ARROWS_IN_ROW"));

@@ -52,6 +52,18 @@ public class ClimbTests
 	}
 
 	[Fact]
+	public void WithNoFreePillarOnScreenTheSplitterComesAtTheNextLanding() {
+		StartedRun(5);
+		Pillar[] pillars = UnityEngine.Object.FindObjectsOfType<Pillar>();
+		foreach (Pillar p in pillars) p.pickUpType = SpawnableObject.PickUpLetter;
+		for (int i = LevelSpawner.instance.CoinsBeforeSpliter; i > 0; i--) GameManager.instance.CoinPickedUp();
+		Assert.Empty(UnityEngine.Object.FindObjectsOfType<SplitWallsAppearScript>());
+		foreach (Pillar p in pillars) p.pickUpType = SpawnableObject.Coin;
+		Jump(Across<Pillar>());
+		Assert.Single(UnityEngine.Object.FindObjectsOfType<SplitWallsAppearScript>());
+	}
+
+	[Fact]
 	public void ClosingWallsShakeThenRetractTheMiddlePillarsAndCrushTheHero() {
 		StartedRun(1);
 		MiddlePillar middle = null;

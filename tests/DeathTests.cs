@@ -54,15 +54,15 @@ public class DeathTests
 	}
 
 	[Fact]
-	public void ArrowsAcrossKillTheHeroAndTheSixthArrowDeathInARowIsTheStreak() {
-		// A seed whose six runs start on sound pillars (a cracked starting pillar drops the hero first).
+	public void ArrowsAcrossKillTheHeroAndTheFifthArrowDeathInARowIsTheStreak() {
+		// A seed whose five runs start on sound pillars (a cracked starting pillar drops the hero first).
 		World.Start(2, 5);
-		for (int run = 1; run <= 6; run++) {
+		for (int run = 1; run <= 5; run++) {
 			Queue(2, None, SpawnableObject.ShootingPillar);
 			Assert.True(Until(() => GameManager.instance.IsGameOver, 3));
 			Assert.Equal(DeathType.Arrow, GameManager.instance.LastDeathCause);
 			Assert.Equal(Hero.anim.transform, Hero.GetComponentInChildren<Projectile>().transform.parent);
-			Assert.Equal(run == 6, World.Reported("ACHIEVEMENT_ID_5_ARROWS_IN_ROW"));
+			Assert.Equal(run == 5, World.Reported("ACHIEVEMENT_ID_5_ARROWS_IN_ROW"));
 			Host.Wait(0.6f);
 			Host.Press("No Thanks");
 			Assert.True(Until(() => UIManager.instance.gameOverMenu.screen.activeSelf, 2));

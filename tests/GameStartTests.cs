@@ -113,5 +113,16 @@ public class GameStartTests
 		Assert.DoesNotContain(pillars, p => p.transform.position.y < cam.position.y - 30);
 		Assert.Contains(pillars, p => p.transform.position.y > cam.position.y + 8);
 		Assert.True(LevelSpawner.instance.objectParents[(int)SpawnableObject.NormalPillar].childCount > 20);
+
+		// With a letter due on every free pillar, there is still one letter at a time and the rows left behind go back.
+		LevelSpawner.instance.numberOfSpawned[(int)SpawnableObject.LevelSplitter] = -10;
+		Transform hero = PlayerCollision.instance.transform;
+		foreach (Tutorial.Type t in System.Enum.GetValues(typeof(Tutorial.Type))) PlayerPrefs.SetInt("TUTORIAL_" + t, 1337);
+		for (int i = 0; i < 40; i++) {
+			hero.position = hero.position + new Vector3(0, 3, 0);
+			Engine.Step();
+		}
+		Engine.Step();
+		Assert.DoesNotContain(WallPillars(), p => p.transform.position.y < cam.position.y - 30);
 	}
 }

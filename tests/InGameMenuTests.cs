@@ -88,6 +88,20 @@ public class InGameMenuTests
 	}
 
 	[Fact]
+	public void AFailedAdReopensTheContinueMenuWithoutTheAd() {
+		StartRun();
+		UnityEngine.Advertisements.Advertisement.showResult = UnityEngine.Advertisements.ShowResult.Failed;
+		Die();
+		Host.Press("Watch Ad");
+		Host.Wait(1.5f);
+		Assert.Equal(true, ui.menuPanel.GetParameter("show"));
+		Assert.True(ui.continueMenu.watchAdButton.Disabled);
+		Host.Press("No Thanks");
+		Host.Wait(0.5f);
+		Assert.True(ui.gameOverMenu.screen.activeSelf);
+	}
+
+	[Fact]
 	public void FocusLostMidClimbOrWhileResumingAndEscapePause() {
 		StartRun();
 		// The next run: its start tutorial, put away in this one, stays hidden, and losing focus mid-climb pauses.

@@ -62,6 +62,10 @@ public class MenuTests
 		Assert.True(Camera.main.transform.position.z < -10);
 		Assert.True(PlayerCollision.instance.gameObject.activeInHierarchy);
 		Assert.True(WallMover.instance.currentSpread > 1);
+		// The room around the menu goes 5 s of game time after the camera has widened.
+		Host.Press("don't show again");
+		Host.Wait(6);
+		Assert.DoesNotContain(UnityEngine.Object.FindObjectsOfType<Transform>(), t => t.name == "Menu Room");
 	}
 
 	[Fact]

@@ -33,6 +33,9 @@ public class PickupTests
 		TakeLetter();
 		Assert.Equal(1, ApplicationManager.GloryPoints);
 		Assert.Equal(6, PlayerPrefs.GetInt("CurrentLetterGlory", 0));
+		// The indicator hides again a little after a single letter, and after the word.
+		Host.Wait(2.5f);
+		Assert.Equal(true, UnityEngine.Object.FindObjectsOfType<PickUpLetter>()[0].UILetterIndicator.GetParameter("restart"));
 
 		// Replay: a new scene on the saved prefs; its letter shows the last one of the word, which completes it.
 		SceneManager.LoadScene(2);
@@ -42,6 +45,8 @@ public class PickupTests
 		Assert.Equal(5, ApplicationManager.GloryPoints);
 		Assert.Equal(0, PlayerPrefs.GetInt("CurrentLetterGlory", 0));
 		Assert.True(World.Reported(Constant("_WORD_COLLECTED_5")));
+		Host.Wait(2.5f);
+		Assert.Equal(true, UnityEngine.Object.FindObjectsOfType<PickUpLetter>()[0].UILetterIndicator.GetParameter("restart"));
 	}
 
 	[Fact]
