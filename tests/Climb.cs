@@ -21,6 +21,11 @@ static class Climb
 			LevelSpawner.instance.rightToSpawn.Enqueue(i >= from && i - from < right.Length ? right[i - from] : SpawnableObject.NormalPillar);
 			LevelSpawner.instance.numberOfSpawned[0] += 2;
 		}
+		DismissTutorials();
+	}
+
+	/// <summary>Every tutorial kept hidden, as "don't show again" keeps it.</summary>
+	public static void DismissTutorials() {
 		foreach (Tutorial.Type t in Enum.GetValues(typeof(Tutorial.Type))) PlayerPrefs.SetInt("TUTORIAL_" + t, 1337);
 	}
 

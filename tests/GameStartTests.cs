@@ -117,11 +117,12 @@ public class GameStartTests
 		// With a letter due on every free pillar, there is still one letter at a time and the rows left behind go back.
 		LevelSpawner.instance.numberOfSpawned[(int)SpawnableObject.LevelSplitter] = -10;
 		Transform hero = PlayerCollision.instance.transform;
-		foreach (Tutorial.Type t in System.Enum.GetValues(typeof(Tutorial.Type))) PlayerPrefs.SetInt("TUTORIAL_" + t, 1337);
+		Climb.DismissTutorials();
 		for (int i = 0; i < 40; i++) {
 			hero.position = hero.position + new Vector3(0, 3, 0);
 			Engine.Step();
 		}
+		// One frame more: the spawner recycles against where the camera stood after the frame before.
 		Engine.Step();
 		Assert.DoesNotContain(WallPillars(), p => p.transform.position.y < cam.position.y - 30);
 	}
