@@ -35,7 +35,7 @@ public class BackgroundSpawner : MonoBehaviour {
 		// Walls alternate left and right; odd indices are mirrored and placed at the same height
 		// as the previous left wall, so each pair shares one row.
 		for (int i = 0; i < 6; i++) {
-			GameObject newObj = (i == 0 ? firstWall : Instantiate(firstWall) as GameObject);
+			GameObject newObj = (i == 0 ? firstWall : Instantiate(firstWall));
 			Transform wall = (i & 1) == 0 ? leftWall : rightWall;
 			if ((i & 1) != 0){
 				Vector3 lScale = newObj.transform.localScale;
@@ -53,7 +53,7 @@ public class BackgroundSpawner : MonoBehaviour {
 		}
 
 		for (int i = 0; i < 6; i++) {
-			GameObject newObj = (i == 0 ? firstBackground : Instantiate(firstBackground) as GameObject);
+			GameObject newObj = (i == 0 ? firstBackground : Instantiate(firstBackground));
 			newObj.transform.parent = backgroundWall;
 			newObj.transform.localPosition = new Vector3(0, backgroundSpawnHeight, firstBackground.transform.position.z);
 			backgroundSpawnHeight += BACKGROUND_HEIGHT;

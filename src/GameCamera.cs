@@ -25,7 +25,7 @@ public class GameCamera : MonoBehaviour {
 	void Start () {
 		targetPos = transform.position;
 		player = PlayerCollision.instance;
-		GameObject par = (GameObject)Instantiate(smashParticlesPrefab);
+		GameObject par = Instantiate(smashParticlesPrefab);
 		smashParticles = par.GetComponent<ParticleSystem>();
 		SetParticlePosition();
 	}

@@ -38,7 +38,7 @@ public class IAPManager : MonoBehaviour, IStoreListener
 			if (_instance == null) {
 				GameObject StoreManager = (Resources.Load ("Store Manager") as GameObject);
 
-				GameObject go = Instantiate(StoreManager) as GameObject;
+				GameObject go = Instantiate(StoreManager);
 
 				_instance = go.GetComponent<IAPManager>();
 				DontDestroyOnLoad (go);

@@ -180,7 +180,7 @@ public class PlayerController : MonoBehaviour {
         for (; startingCurveWeight <= 3 * yCurveWeight; yCurveWeight -= 0.1f)
         {
             Vector2 checkFromA = playerPosition;
-            Vector2 checkFromB = checkFromA + (Vector2)(deltaJump);
+            Vector2 checkFromB = checkFromA + deltaJump;
 
             //Ignore raycasts for middle pillar
             bool successfullJump = true;

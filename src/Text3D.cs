@@ -43,7 +43,7 @@ public class Text3D:MonoBehaviour
             }
 
 
-            GameObject letterObj = (GameObject)Instantiate(letterPrefab);
+            GameObject letterObj = Instantiate(letterPrefab);
             letterObj.transform.parent = parent;
             letterObj.transform.localScale = new Vector3(fontSize, fontSize, fontSize);
             letterObj.transform.localPosition = new Vector3(xPosition, 0);

@@ -22,7 +22,7 @@ public class Tuple<T1, T2>
     /// <filterpriority>2</filterpriority>
     public override string ToString()
     {
-        return string.Format("<{0}, {1}>", (object)this.first, (object)this.second);
+        return string.Format("<{0}, {1}>", this.first, this.second);
     }
 
 
@@ -34,8 +34,8 @@ public class Tuple<T1, T2>
     {
         int seed = 17;
         // Combine as (17*23 + h1)*23 + h2, using 0 for null fields.
-        int hash = seed * 23 + (!object.Equals((object)this.first, (object)null) ? this.first.GetHashCode() : 0);
-        return hash * 23 + (!object.Equals((object)this.second, (object)null) ? this.second.GetHashCode() : 0);
+        int hash = seed * 23 + (!object.Equals(this.first, null) ? this.first.GetHashCode() : 0);
+        return hash * 23 + (!object.Equals(this.second, null) ? this.second.GetHashCode() : 0);
     }
 
     /// <summary>
@@ -45,7 +45,7 @@ public class Tuple<T1, T2>
     public override bool Equals(object obj)
     {
         Tuple<T1, T2> other = obj as Tuple<T1, T2>;
-        if (object.ReferenceEquals((object)other, (object)null))
+        if (object.ReferenceEquals(other, null))
             return false;
         if (Tuple<T1, T2>.Item1Comparer.Equals(this.first, other.first))
             return Tuple<T1, T2>.Item2Comparer.Equals(this.second, other.second);
@@ -54,7 +54,7 @@ public class Tuple<T1, T2>
 
     private static bool IsNull(object obj)
     {
-        return object.ReferenceEquals(obj, (object)null);
+        return object.ReferenceEquals(obj, null);
     }
 
     public static bool operator ==(Tuple<T1, T2> a, Tuple<T1, T2> b)
