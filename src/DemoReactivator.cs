@@ -12,8 +12,7 @@ public class DemoReactivator : MonoBehaviour
 
 	private void Reactivate()
 	{
-		Transform[] componentsInChildren = GetComponentsInChildren<Transform>();
-		foreach (Transform transform in componentsInChildren)
+		foreach (Transform transform in GetComponentsInChildren<Transform>())
 		{
 			// Turning each object off and on restarts its effect.
 			transform.gameObject.SetActive(false);

@@ -103,7 +103,6 @@ public class LevelSpawner : MonoBehaviour {
 	void Awake()
 	{
 		instance = this;
-		string o = Const.StartingConsoleMessage;
 	}
 
 	void Start()

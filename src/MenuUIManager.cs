@@ -16,7 +16,6 @@ public class MenuUIManager : MonoBehaviour {
 
 	void Awake() {
 		anim = GetComponent<Animator>();
-		var test = Const.StartingConsoleMessage;
 
 		//Show rewards
 		ShowRewardsIfNeeded();

@@ -35,8 +35,7 @@ public class PlayerController : MonoBehaviour {
 
         nextCollider = LevelSpawner.instance.startingPillar.GetComponent<Collider>();
 
-	    var cam = Camera.main;
-		cam.GetComponent<GameCamera>().enabled = true;
+		Camera.main.GetComponent<GameCamera>().enabled = true;
     }
 
     public void IgnoreNextTouch()

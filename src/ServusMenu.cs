@@ -25,7 +25,6 @@ public class ServusMenu : UIButton
 
     private void Start()
     {
-        string message = Const.StartingConsoleMessage;
         StartCoroutine(RattleOccasionaly());
     }
 
