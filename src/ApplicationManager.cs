@@ -17,7 +17,7 @@ public class ApplicationManager : MonoBehaviour
 	static ApplicationManager()
 	{
 		// Starts at 30 when no value has been saved yet.
-		_gloryPoints = PlayerPrefs.GetInt("GLORYPOINTS", 30);
+		_gloryPoints = PlayerPrefs.GetInt("GLORYPOINTS", Const.GloryPointAwards.StartingGloryPoints);
 	}
 
 	private void Awake()

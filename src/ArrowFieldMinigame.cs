@@ -56,7 +56,7 @@ public class ArrowFieldMinigame : MinigameClass {
 
 	internal override void MinigameSuccessful()
 	{
-		ApplicationManager.GloryPoints += 2;
+		ApplicationManager.GloryPoints += Const.GloryPointAwards.ArrowMinigameCompleted;
 		EndMinigame();
 	}
 	

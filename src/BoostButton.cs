@@ -35,7 +35,7 @@ public class BoostButton : MonoBehaviour {
 	void Update () {
 		// 10 glory points is the charge threshold; the animator is touched only when the state
 		// flips, not every frame.
-		if ((ApplicationManager.GloryPoints >= 10) != hasEnoughGlory) {
+		if ((ApplicationManager.GloryPoints >= Const.PriceOfSmash) != hasEnoughGlory) {
 			SetHasMoney();
 		}
 
@@ -45,7 +45,7 @@ public class BoostButton : MonoBehaviour {
 	}
 
 	void SetHasMoney() {
-		if (ApplicationManager.GloryPoints >= 10) {
+		if (ApplicationManager.GloryPoints >= Const.PriceOfSmash) {
 			hasEnoughGlory = true;
 			anim.SetBool(IS_CHARGED, true);
 		} else {

@@ -64,7 +64,7 @@ public class GameCamera : MonoBehaviour {
 	}
 	
 	private bool HasGloryForSmash() {
-		return ApplicationManager.GloryPoints >= 10;
+		return ApplicationManager.GloryPoints >= Const.PriceOfSmash;
 	}
 
 	internal void AnimateSmashParticleToPlayer() {

@@ -86,7 +86,7 @@ public class GameManager : MonoBehaviour {
 			}
 			// Gives 10 glory points per new thousand of raw position, one award per frame.
 			if(playerPos / 1000 > numberOfHeightRewardGiven) {
-				ApplicationManager.GloryPoints += 10;
+				ApplicationManager.GloryPoints += Const.GloryPointAwards.TousandMetersClimbed;
 				numberOfHeightRewardGiven++;
 			}
 		}
@@ -172,8 +172,8 @@ public class GameManager : MonoBehaviour {
 			return;
 		}
 		if(b.Equals(Boost.Smash.ToString())) {
-			if(boostScript.currentBoost == Boost.None && ApplicationManager.GloryPoints >= 10) {
-				ApplicationManager.GloryPoints -= 10;
+			if(boostScript.currentBoost == Boost.None && ApplicationManager.GloryPoints >= Const.PriceOfSmash) {
+				ApplicationManager.GloryPoints -= Const.PriceOfSmash;
 				boostScript.StartSmash();
 				boostsUsed++;
 			}

@@ -47,7 +47,7 @@ public class GoldRushMinigame : MinigameClass {
 	
 	internal override void MinigameSuccessful()
 	{
-		ApplicationManager.GloryPoints += 3;
+		ApplicationManager.GloryPoints += Const.GloryPointAwards.GoldRushMinigameCompleted;
 		EndMinigame();
 	}
 	

@@ -308,7 +308,7 @@ public class IAPManager : MonoBehaviour, IStoreListener
 		switch (result) 
 		{
 			case ShowResult.Finished:
-			ApplicationManager.GloryPoints++;
+			ApplicationManager.GloryPoints += Const.GloryPointAwards.AdWatched;
 			RefreshShop();
 			break;
 			case ShowResult.Skipped:

@@ -51,7 +51,7 @@ public class RushForGloryMinigame : MinigameClass
 	
 	internal override void MinigameSuccessful()
 	{
-		ApplicationManager.GloryPoints += 3;
+		ApplicationManager.GloryPoints += Const.GloryPointAwards.RushMinigameCompleted;
 		EndMinigame();
 	}
 	

@@ -68,7 +68,7 @@ public class SawFieldMinigame : MinigameClass
 	
 	internal override void MinigameSuccessful()
 	{
-		ApplicationManager.GloryPoints += 3;
+		ApplicationManager.GloryPoints += Const.GloryPointAwards.SawMinigameCompleted;
 		EndMinigame();
 	}
 	

@@ -75,7 +75,7 @@ public class ZodiacPillar : Pillar {
             PlayerPrefs.SetInt(PP_Previous_Sign, currentSign);
             // A pillar pays 3 glory points at most once per enable, since charged blocks another
             // charge.
-            ApplicationManager.GloryPoints += 3;
+            ApplicationManager.GloryPoints += Const.GloryPointAwards.ZodiacPillarCharged;
             charged = true;
         }
         else
