@@ -135,16 +135,16 @@ public class HighScoreTable : UITable {
 
 		// Cells fill four per page; e.g. page 1 shows entries 4 to 7 numbered 5 to 8, and unused
 		// cells are hidden.
-		FBScore[] scoresToTransmit = new FBScore[4];
-		int toBeginAt = page * 4;
-		for(int i = toBeginAt; i < toBeginAt + 4; i++)
+		FBScore[] scoresToTransmit = new FBScore[PageSize];
+		int toBeginAt = page * PageSize;
+		for(int i = toBeginAt; i < toBeginAt + PageSize; i++)
 		{
 			if (i < scores.Count) {
 				scoresToTransmit[i - toBeginAt] = scores[i];
 			}
 		}
 
-		for(int i = 0; i < 4; i++)
+		for(int i = 0; i < PageSize; i++)
 		{
 			if (scoresToTransmit[i] == null) {
 				cells[i].gameObject.SetActive(false);

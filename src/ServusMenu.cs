@@ -34,7 +34,7 @@ public class ServusMenu : UIButton
         {
             // -1 means no submenu is open. Escape quits there and otherwise closes the open
             // submenu.
-            if (uiManager.ShowingMenu == -1)
+            if (uiManager.ShowingMenu == MenuUIManager.NoMenu)
             {
                 Application.Quit();
             }
@@ -130,7 +130,7 @@ public class ServusMenu : UIButton
     public override void OnTouchDown(int ID)
     {
         // Ignored once the game is starting or while a submenu is open.
-        if (!gameStarting && uiManager.ShowingMenu == -1)
+        if (!gameStarting && uiManager.ShowingMenu == MenuUIManager.NoMenu)
         {
             StartCoroutine(StartGame());
         }

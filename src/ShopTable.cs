@@ -25,9 +25,9 @@ public class ShopTable : UITable, Refreshable
 	{
 		UpdatePageButtons (page);
 		// Page 1 shows items 3, 4 and 5.
-		int startIndex = page * 3;
+		int startIndex = page * PageSize;
 		for (int i = 0; i < shopItems.Length; i++) {
-			shopItems[i].SetActive( i >= startIndex && i < startIndex + 3);
+			shopItems[i].SetActive( i >= startIndex && i < startIndex + PageSize);
 		}
 	}
 
