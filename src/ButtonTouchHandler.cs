@@ -47,7 +47,7 @@ public class ButtonTouchHandler : MonoBehaviour {
 		RaycastHit hit;
 		// Only layer 5, Unity's built-in UI layer, is hit, within 200 units. When nothing is hit,
 		// hit.collider stays null.
-		Physics.Raycast (ray, out hit, 200, 1 << 5);
+		Physics.Raycast (ray, out hit, 200, Const.PhysicsLayers.UI);
 
 		UIButton button = hit.collider != null ? hit.transform.GetComponent<UIButton> () : null;
 		if (button != null) {

@@ -352,9 +352,9 @@ public class LevelSpawner : MonoBehaviour {
 
 		Vector3 pos = Vector3.zero;
 		// Half of PILLAR_HEIGHT, which puts it between two rows.
-		pos.y = currentHeight + 1.43758f;
+		pos.y = currentHeight + PILLAR_HEIGHT/2;
 
-		var obj = objectParents[1].GetChild(0);
+		var obj = objectParents[(int)SpawnableObject.MiddlePillar].GetChild(0);
 		obj.parent = middleWall;
 		obj.localPosition = pos;
 
@@ -436,7 +436,7 @@ public class LevelSpawner : MonoBehaviour {
 
 				RaycastHit _rc;
 
-				if(Physics.Raycast(_r, out _rc, 200, (1 << 8)))
+				if(Physics.Raycast(_r, out _rc, 200, Const.PhysicsLayers.Pillar))
 				{
 					Pillar _p = _rc.collider.GetComponent<Pillar>();
 

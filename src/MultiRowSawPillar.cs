@@ -29,7 +29,7 @@ public class MultiRowSawPillar : Pillar {
             sawRenderer.material = blood;
 
             //calculate the distance in TagCoins. CoinTag distance is 2.87516
-            float distance = (MinigameManager.TargetHeight - transform.position.y) / 2.87516f;
+            float distance = (MinigameManager.TargetHeight - transform.position.y) / LevelSpawner.PILLAR_HEIGHT;
             // Each row step covers 3 tag distances; e.g. 17.25 units away is 6 tags, 2 steps, row
             // 2 (bottom).
             distance = distance/ 3;

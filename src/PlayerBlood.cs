@@ -110,7 +110,7 @@ public class PlayerBlood : MonoBehaviour
             ray = new Ray(rndPoint, dir);
 
             // Only layer 8 within 4 units is hit.
-            if (Physics.Raycast(ray, out hitInfo, 4, 1 << 8))
+            if (Physics.Raycast(ray, out hitInfo, 4, Const.PhysicsLayers.Pillar))
             {
                 Debug.DrawRay(rndPoint, dir, Color.green);
 

@@ -216,7 +216,7 @@ public class PlayerCollision : MonoBehaviour
     
     		anim.SetBool("is_touching", false);
     
-    		anim.SetLayerWeight(1, yWeight);
+    		anim.SetLayerWeight(Const.Animator.Servus.JumpYLayer, yWeight);
     		// A Smash leap starts touching at once and keeps whichever landing sound an earlier
     		// jump selected.
     		if (_boostScript.currentBoost == Boost.Smash)
@@ -371,7 +371,7 @@ public class PlayerCollision : MonoBehaviour
     				// Layer 8 ray from the arrow toward the side away from the launcher. The
     				// pillar it hits is where the body is carried to, through the isMoving path in
     				// Update.
-    				if (Physics.Raycast(ray, out hit, 200, 1 << 8))
+    				if (Physics.Raycast(ray, out hit, 200, Const.PhysicsLayers.Pillar))
     				{
     					Vector3 destination = hit.point;
     					// Beyond 0.5 from the centre the point moves 0.1 inward (x 3 becomes 2.9).

@@ -82,7 +82,7 @@ public class PlayerController : MonoBehaviour {
                     RaycastHit hit;
                     // Only layer 8 colliders are tapped targets here. They are later read as
                     // Pillar.
-                    if (Physics.Raycast(ray, out hit, 200,  1<<8))
+                    if (Physics.Raycast(ray, out hit, 200, Const.PhysicsLayers.Pillar))
                     {
                         nextCollider = hit.collider;
                     }
@@ -101,7 +101,7 @@ public class PlayerController : MonoBehaviour {
 
                 Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
                 RaycastHit hit;
-                if (Physics.Raycast(ray, out hit, 200, 1 << 8))
+                if (Physics.Raycast(ray, out hit, 200, Const.PhysicsLayers.Pillar))
                 {
                     nextCollider = hit.collider;
                 }
@@ -127,7 +127,7 @@ public class PlayerController : MonoBehaviour {
 
         desiredPos.y = pillarCollider.bounds.center.y;
         // Lands 0.624 beyond the pillar edge that faces the hero.
-        desiredPos.x = _collisionScript.isLeft ? pillarCollider.bounds.min.x - 0.624f : pillarCollider.bounds.max.x + 0.624f;
+        desiredPos.x = _collisionScript.isLeft ? pillarCollider.bounds.min.x - Const.DistanceFromWall : pillarCollider.bounds.max.x + Const.DistanceFromWall;
 
         if (pillar is MiddlePillar)
         {
@@ -227,7 +227,7 @@ public class PlayerController : MonoBehaviour {
         Vector3 middleCastPosition = (jumpStartPosition + jumpEndPosition) / 2;
         // Apex lift is half the height + 3.08 × weight + 0.1. A weight of 1 raises it about 3.18
         // plus half the height.
-        middleCastPosition.y += PlayerHeight / 2 + 1.3f * yCurveWeight * 2.367f + 0.1f;
+        middleCastPosition.y += PlayerHeight / 2 + 1.3f * yCurveWeight * Const.Servus.JumpYAnimationHeight + 0.1f;
 
         Vector3 deltaCastPosition = middleCastPosition - castPosition;
 
@@ -238,14 +238,14 @@ public class PlayerController : MonoBehaviour {
         {
             // Under Smash every hit on the path must carry MiddlePillar. It is marked for
             // destruction and the jump is always allowed.
-            var hits = Physics.RaycastAll(ray, deltaCastPosition.magnitude, 1<<8);
+            var hits = Physics.RaycastAll(ray, deltaCastPosition.magnitude, Const.PhysicsLayers.Pillar);
 
             foreach (var hit2 in hits)
             {
                 hit2.collider.GetComponent<MiddlePillar>().PrepareForDestruction();
             }
         }
-        else if (Physics.Raycast(ray, out hit, deltaCastPosition.magnitude, 1 << 8))
+        else if (Physics.Raycast(ray, out hit, deltaCastPosition.magnitude, Const.PhysicsLayers.Pillar))
         {
             blockingCollider = hit.collider;
             return false;
@@ -322,7 +322,7 @@ public class PlayerController : MonoBehaviour {
         Vector2 position;
         position.y = targetColl.bounds.center.y;
         // Lands on the pillar side facing the respawn point.
-        position.x = (transform.position.x < target.transform.position.x ? targetColl.bounds.min.x - 0.624f : targetColl.bounds.max.x + 0.624f);
+        position.x = (transform.position.x < target.transform.position.x ? targetColl.bounds.min.x - Const.DistanceFromWall : targetColl.bounds.max.x + Const.DistanceFromWall);
 
         _collisionScript.isLeft = transform.position.x < target.transform.position.x;
         _collisionScript.JumpTo(position, target, 1);

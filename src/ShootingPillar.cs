@@ -73,7 +73,7 @@ public class ShootingPillar : Pillar {
             if (MinigameManager.CurrentMinigame == Minigame.ArrowField)
             {
                 //distance of pillar
-                float distance = (MinigameManager.TargetHeight - transform.position.y) / 2.87516f;
+                float distance = (MinigameManager.TargetHeight - transform.position.y) / LevelSpawner.PILLAR_HEIGHT;
 
                 // In the arrow field every pillar fires on a shared 1.5-second beat, each offset
                 // half a second per tag distance, giving a travelling wave.

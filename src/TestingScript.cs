@@ -37,7 +37,7 @@ public class TestingScript : MonoBehaviour {
 
 				Vector2 pillarPos;
 				pillarPos.y = col.bounds.center.y;
-				pillarPos.x = transform.position.x < p.transform.position.x ? col.bounds.min.x - 0.624f : col.bounds.max.x + 0.624f;
+				pillarPos.x = transform.position.x < p.transform.position.x ? col.bounds.min.x - Const.DistanceFromWall : col.bounds.max.x + Const.DistanceFromWall;
 
 
 				// The pillar's side comes from the sign of its x position.
@@ -66,7 +66,7 @@ public class TestingScript : MonoBehaviour {
 			for( float xPos = 1; xPos < cam.pixelWidth; xPos += cam.pixelWidth - 3 ){
 				Ray 		ray = Camera.main.ScreenPointToRay(new Vector2(xPos, yPos));
 				RaycastHit 	hit;
-				int layerMask = 1 << 8;
+				int layerMask = Const.PhysicsLayers.Pillar;
 				
 				if (Physics.Raycast (ray, out hit, 200, layerMask)){
 					Pillar p = hit.collider.GetComponent<Pillar>();
