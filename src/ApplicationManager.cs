@@ -58,22 +58,22 @@ public class ApplicationManager : MonoBehaviour
 	public void SetVolume(Sound type, float volume)
 	{
 		// Maps 0..1 linearly onto -80..0 dB, so 0.5 gives -40 dB.
-		float num = -80f + volume * 80f;
+		float decibels = -80f + volume * 80f;
 		switch (type)
 		{
 		case Sound.Music:
-			masterMixer.SetFloat("music", num);
+			masterMixer.SetFloat("music", decibels);
 			break;
 		case Sound.Effects:
 			// Effect subgroups get their own ceilings: at full volume walls sit at -12 dB, pickUp
 			// at +5 and servus at +7.
-			float num2 = -80f + volume * 68f;
-			float num3 = -80f + volume * 85f;
-			float num4 = -80f + volume * 87f;
-			masterMixer.SetFloat("SFX", num);
-			masterMixer.SetFloat("servus", num4);
-			masterMixer.SetFloat("walls", num2);
-			masterMixer.SetFloat("pickUp", num3);
+			float wallsDecibels = -80f + volume * 68f;
+			float pickUpDecibels = -80f + volume * 85f;
+			float servusDecibels = -80f + volume * 87f;
+			masterMixer.SetFloat("SFX", decibels);
+			masterMixer.SetFloat("servus", servusDecibels);
+			masterMixer.SetFloat("walls", wallsDecibels);
+			masterMixer.SetFloat("pickUp", pickUpDecibels);
 			break;
 		}
 	}
@@ -131,31 +131,31 @@ public class ApplicationManager : MonoBehaviour
 	public static void SubmitHighScoreFacebook(int score)
 	{
 		AccessToken currentAccessToken = AccessToken.CurrentAccessToken;
-		bool flag = false;
+		bool hasPublishPermission = false;
 		if (currentAccessToken != null && currentAccessToken.Permissions != null)
 		{
 			foreach (string permission in currentAccessToken.Permissions)
 			{
 				if (permission.Equals("publish_actions"))
 				{
-					flag = true;
+					hasPublishPermission = true;
 				}
 			}
 		}
 		// Without publish_actions, this asks for it first and posts from the login callback.
-		if (flag)
+		if (hasPublishPermission)
 		{
-			System.Collections.Generic.Dictionary<string, string> dictionary = new System.Collections.Generic.Dictionary<string, string>();
-			dictionary["score"] = score.ToString();
-			FB.API("/me/scores", HttpMethod.POST, ScoreCallback, dictionary);
+			System.Collections.Generic.Dictionary<string, string> scoreData = new System.Collections.Generic.Dictionary<string, string>();
+			scoreData["score"] = score.ToString();
+			FB.API("/me/scores", HttpMethod.POST, ScoreCallback, scoreData);
 			return;
 		}
 		System.Collections.Generic.List<string> permissions = new System.Collections.Generic.List<string> { "publish_actions" };
 		FB.LogInWithPublishPermissions(permissions, delegate
 		{
-			System.Collections.Generic.Dictionary<string, string> dictionary2 = new System.Collections.Generic.Dictionary<string, string>();
-			dictionary2["score"] = score.ToString();
-			FB.API("/me/scores", HttpMethod.POST, ScoreCallback, dictionary2);
+			System.Collections.Generic.Dictionary<string, string> scoreData = new System.Collections.Generic.Dictionary<string, string>();
+			scoreData["score"] = score.ToString();
+			FB.API("/me/scores", HttpMethod.POST, ScoreCallback, scoreData);
 		});
 	}
 

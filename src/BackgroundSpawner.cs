@@ -158,10 +158,10 @@ public class BackgroundSpawner : MonoBehaviour {
 	/// Only items currently in the queues are recolored; pooled items get their color when spawned.
 	/// </summary>
 	public void MinigameStateChanged() {
-		foreach (Transform inMenuBack in backgroundQueue)
-			HandleMinigameColor(inMenuBack.GetComponent<Animator>());
-		foreach (Transform inMenuChain in chainsQueue)
-			HandleMinigameColor(inMenuChain.GetComponent<Animator>());
+		foreach (Transform background in backgroundQueue)
+			HandleMinigameColor(background.GetComponent<Animator>());
+		foreach (Transform chain in chainsQueue)
+			HandleMinigameColor(chain.GetComponent<Animator>());
 	}
 
 	void HandleMinigameColor(Animator background) {

@@ -31,13 +31,13 @@ public class HighScoreCell : MonoBehaviour {
 				file_source.Close();
 
 				// The 100x100 size is replaced by LoadImage with the decoded image size.
-				Texture2D text = new Texture2D(100,100);
-				text.LoadImage(profile_picture_data);
+				Texture2D texture = new Texture2D(100,100);
+				texture.LoadImage(profile_picture_data);
 
 				// A copy of the material is made so cells sharing a material don't all show the
 				// same picture.
 				Material newMaterial = new Material(playerImage.material);
-				newMaterial.mainTexture = text;
+				newMaterial.mainTexture = texture;
 				playerImage.material = newMaterial;
 				playerImage.gameObject.SetActive(true);
 			} else {

@@ -74,8 +74,8 @@ public class LevelSpawner : MonoBehaviour {
 	private int CoinsForSplitter { 
 		get {
 			// Grows by one per 500 height and is capped at 12; e.g. height 1700 gives 6 + 3 = 9.
-			int _c = 6 + GameManager.instance.Height/500;
-			return _c < 12 ? _c : 12 ;
+			int _coins = 6 + GameManager.instance.Height/500;
+			return _coins < 12 ? _coins : 12 ;
 		}
 	}
 	private int isPreviousSawPillar = 0;
@@ -246,8 +246,8 @@ public class LevelSpawner : MonoBehaviour {
 
 			// Letter chance grows with height and drops 200 units for each level splitter; at or
 			// below zero no letter can appear.
-			float _coinLimit = currentHeight - (numberOfSpawned[(int)SpawnableObject.LevelSplitter] + 1)*200;
-			if(p.CanSpawnPickupItems() && UnityEngine.Random.Range(0, 2000) < _coinLimit && !pickUpLetter.gameObject.activeSelf)
+			float _letterLimit = currentHeight - (numberOfSpawned[(int)SpawnableObject.LevelSplitter] + 1)*200;
+			if(p.CanSpawnPickupItems() && UnityEngine.Random.Range(0, 2000) < _letterLimit && !pickUpLetter.gameObject.activeSelf)
 			{
 				SpawnPickUpItem(SpawnableObject.PickUpLetter, p);
 			}
@@ -426,13 +426,13 @@ public class LevelSpawner : MonoBehaviour {
 
 		float _seqParts = cam.pixelHeight/10f;
 
-		for(float z = cam.pixelHeight/7f; z < cam.pixelHeight; z+= _seqParts)
+		for(float y = cam.pixelHeight/7f; y < cam.pixelHeight; y+= _seqParts)
 		{
 			// The step is width-3, so only x=1 and x=width-2 are sampled.
-			for(float i = 1; i < cam.pixelWidth; i += cam.pixelWidth - 3)
+			for(float x = 1; x < cam.pixelWidth; x += cam.pixelWidth - 3)
 			{
 	 
-				Ray _r = Camera.main.ScreenPointToRay(new Vector2(i,z));
+				Ray _r = Camera.main.ScreenPointToRay(new Vector2(x,y));
 
 				RaycastHit _rc;
 

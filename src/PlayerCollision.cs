@@ -291,10 +291,10 @@ public class PlayerCollision : MonoBehaviour
     				// The hero is pinned to the blade. sawParent records which blade, so
     				// SawDeparenter releases only from it.
     				sawParent = transform.parent = collisionColl.transform;
-    				var collDeltaY = (collisionColl.bounds.center - collider.bounds.center).magnitude;
+    				var collDelta = (collisionColl.bounds.center - collider.bounds.center).magnitude;
     				// When the centres are more than 1 unit apart, the hero is nudged 0.3 down and
     				// left in the blade's space.
-    				if (collDeltaY > 1.0f)
+    				if (collDelta > 1.0f)
     				{
     					transform.localPosition = transform.localPosition - new Vector3(0.3f, 0.3f);
     				}

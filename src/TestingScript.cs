@@ -57,12 +57,12 @@ public class TestingScript : MonoBehaviour {
 	public System.Collections.ObjectModel.Collection<Pillar> GetPillarsInScreen ( Camera cam ){
 		System.Collections.ObjectModel.Collection<Pillar> pillars = new System.Collections.ObjectModel.Collection<Pillar>();
 		
-		float xInterval = cam.pixelHeight / 10.0f;
-		float yInterval = cam.pixelHeight / 7.0f;
+		float yStep = cam.pixelHeight / 10.0f;
+		float yStart = cam.pixelHeight / 7.0f;
 		
 		// Rows start at height/7 and step by height/10. For a 700-pixel-high screen, rows run from
 		// 100 to 660 in steps of 70.
-		for( float yPos = yInterval; yPos < cam.pixelHeight; yPos += xInterval ){
+		for( float yPos = yStart; yPos < cam.pixelHeight; yPos += yStep ){
 			for( float xPos = 1; xPos < cam.pixelWidth; xPos += cam.pixelWidth - 3 ){
 				Ray 		ray = Camera.main.ScreenPointToRay(new Vector2(xPos, yPos));
 				RaycastHit 	hit;
