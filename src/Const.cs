@@ -90,11 +90,4 @@ public static class Const
     {
         public const float JumpYAnimationHeight = 2.367f;
     }
-
-    public static string StartingConsoleMessage;
-
-    static Const()
-    {
-        StartingConsoleMessage = "";
-    }
 }
